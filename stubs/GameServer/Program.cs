@@ -1,0 +1,142 @@
+// Stand-in for the game's web server (its PHP endpoints): a small HttpListener program that answers the
+// addresses in Constants by their last path segment and stores what it is sent in the data folder.
+// Usage: GameServer [--port N] [--data DIR]   (defaults 8801 and ./server-data)
+using System;
+using System.IO;
+using System.Net;
+using System.Text;
+
+public static class Program
+{
+    private static string dataDir = "server-data";
+
+    public static int Main(string[] args)
+    {
+        int port = 8801;
+        for (int i = 0; i < args.Length; i++)
+        {
+            if (args[i] == "--port" && i + 1 < args.Length && int.TryParse(args[i + 1], out port))
+            {
+                i++;
+            }
+            else if (args[i] == "--data" && i + 1 < args.Length)
+            {
+                dataDir = args[++i];
+            }
+            else
+            {
+                Console.Error.WriteLine("usage: GameServer [--port N] [--data DIR]");
+                return 2;
+            }
+        }
+        Directory.CreateDirectory(dataDir);
+
+        string prefix = "http://127.0.0.1:" + port + "/";
+        HttpListener listener = new HttpListener();
+        listener.Prefixes.Add(prefix);
+        try
+        {
+            listener.Start();
+        }
+        catch (HttpListenerException e)
+        {
+            Console.Error.WriteLine("cannot listen on " + prefix + ": " + e.Message);
+            return 1;
+        }
+        Console.WriteLine("listening on " + prefix);
+
+        // One request at a time: the game waits for each answer, and the data files need no locking.
+        while (true)
+        {
+            HttpListenerContext context = listener.GetContext();
+            try
+            {
+                Handle(context.Request, context.Response);
+            }
+            catch (Exception e)
+            {
+                Console.Error.WriteLine("error on " + context.Request.RawUrl + ": " + e.Message);
+                TryReply(context.Response, 500, "error");
+            }
+        }
+    }
+
+    private static void Handle(HttpListenerRequest request, HttpListenerResponse response)
+    {
+        string path = request.Url.AbsolutePath;
+        string endpoint = path.Substring(path.LastIndexOf('/') + 1);
+        Console.WriteLine(request.HttpMethod + " " + request.RawUrl);
+
+        switch (endpoint)
+        {
+            case "get_new_version.php":
+                GetNewVersion(response);
+                break;
+            case "ad_weight.json":
+                AdWeight(response);
+                break;
+            case "set_level_enter.php":
+                SetLevelEnter(request, response);
+                break;
+            default:
+                Reply(response, 404, "not found");
+                break;
+        }
+    }
+
+    // "version#force#text" from version.txt (the line end of the file dropped); empty when there is none.
+    private static void GetNewVersion(HttpListenerResponse response)
+    {
+        string file = Path.Combine(dataDir, "version.txt");
+        string text = File.Exists(file) ? File.ReadAllText(file).TrimEnd('\r', '\n') : "";
+        Reply(response, 200, text);
+    }
+
+    private static void AdWeight(HttpListenerResponse response)
+    {
+        string file = Path.Combine(dataDir, "ad_weight.json");
+        if (File.Exists(file))
+        {
+            Reply(response, 200, File.ReadAllText(file), "application/json");
+        }
+        else
+        {
+            Reply(response, 404, "not found");
+        }
+    }
+
+    // Each level a player enters is appended to level_enter.txt, one a line.
+    private static void SetLevelEnter(HttpListenerRequest request, HttpListenerResponse response)
+    {
+        string level = request.QueryString["level"];
+        if (string.IsNullOrEmpty(level))
+        {
+            Reply(response, 400, "missing level");
+            return;
+        }
+        File.AppendAllText(Path.Combine(dataDir, "level_enter.txt"), level + "\n");
+        Reply(response, 200, "success");
+    }
+
+    private static void Reply(HttpListenerResponse response, int status, string body, string type = "text/plain")
+    {
+        byte[] bytes = Encoding.UTF8.GetBytes(body);
+        response.StatusCode = status;
+        response.ContentType = type + "; charset=utf-8";
+        response.ContentLength64 = bytes.Length;
+        response.OutputStream.Write(bytes, 0, bytes.Length);
+        response.OutputStream.Close();
+    }
+
+    private static void TryReply(HttpListenerResponse response, int status, string body)
+    {
+        try
+        {
+            Reply(response, status, body);
+        }
+        catch (Exception)
+        {
+            response.Abort();
+        }
+    }
+}
