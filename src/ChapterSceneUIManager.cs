@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
-
+using ElbeLor.Pelnoro.Core.UI;
 using ElbeLor.Pelnoro.Conf;
 using ElbeLor.Pelnoro.Core;
 

@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using ElbeLor.Pelnoro.Core;
 using ElbeLor.Pelnoro.Core.UI;
-using ElbeLor.Pelnoro.Res;
 
 public class DailyCompleteDlg : Dialog {
   protected override void Start() {

@@ -10,7 +10,6 @@ using ElbeLor.Pelnoro.Core;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Events;
-using ElbeLor.Pelnoro.Core.Store;
 
 
 public class DailyContent : MonoBehaviour {

@@ -8,7 +8,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using ElbeLor.Pelnoro.Conf;
 using DG.Tweening;
-using ElbeLor.Pelnoro.Core.IAP;
 using ElbeLor.Pelnoro.Core;
 
 public class DailyWinDlg : Dialog {

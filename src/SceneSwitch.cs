@@ -5,6 +5,7 @@
  */
 using UnityEngine;
 using ElbeLor.Pelnoro.Core;
+using ElbeLor.Pelnoro.Core.UI;
 using UnityEngine.SceneManagement;
 
 public class SceneSwitch  : MonoBehaviour {

@@ -3,8 +3,6 @@ using UnityEngine;
 using ElbeLor.Pelnoro.Core;
 using ElbeLor.Pelnoro.Core.UI;
 using ElbeLor.Pelnoro.Conf;
-using ElbeLor.Pelnoro.Utils;
-using ElbeLor.Pelnoro.Data;
 
 public class Tutorial1 : MonoBehaviour
 {

@@ -1,9 +1,7 @@
 using UnityEngine;
 using ElbeLor.Pelnoro.Core.UI;
 using ElbeLor.Pelnoro.Core;
-using ElbeLor.Pelnoro.Core.Services;
 using ElbeLor.Pelnoro.Conf;
-using ElbeLor.Pelnoro.Utils;
 
 public class Tutorial3 : MonoBehaviour
 {

@@ -3,9 +3,7 @@ using UnityEngine.UI;
 using UnityEngine.EventSystems;
 using ElbeLor.Pelnoro.Core.UI;
 using ElbeLor.Pelnoro.Core;
-using ElbeLor.Pelnoro.Core.Services;
 using ElbeLor.Pelnoro.Conf;
-using ElbeLor.Pelnoro.Utils;
 
 public class Tutorial4 : MonoBehaviour
 {

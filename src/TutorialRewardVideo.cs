@@ -2,9 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using ElbeLor.Pelnoro.Core.UI;
 using ElbeLor.Pelnoro.Core;
-using ElbeLor.Pelnoro.Core.Services;
 using ElbeLor.Pelnoro.Conf;
-using ElbeLor.Pelnoro.Utils;
 
 public class TutorialRewardVideo : MonoBehaviour {
     public GameObject Arrow;

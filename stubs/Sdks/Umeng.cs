@@ -1,5 +1,5 @@
 // Stand-in for the Umeng analytics Unity SDK (namespace Umeng: Analytics and the game analytics GA). A plain
-// stand-in written from the callers in src (GameLogic, UserData, Functions, ElbeLorAdManager), not recalled
+// stand-in written from the callers in src (GameLogic, UserData, Functions, ElbeLorAdManager, SdkManager), not recalled
 // from the SDK's source: each call prints itself with its arguments.
 using UnityEngine;
 
@@ -15,6 +15,11 @@ namespace Umeng
 
     public static class GA
     {
+        public static void StartWithAppKeyAndChannelId(string appKey, string channelId)
+        {
+            Debug.Log("Umeng: GA.StartWithAppKeyAndChannelId(" + appKey + ", " + channelId + ")");
+        }
+
         public static void StartLevel(string level)
         {
             Debug.Log("Umeng: GA.StartLevel(" + level + ")");

@@ -1,6 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
+using ElbeLor.Pelnoro.Conf;
 
 namespace ElbeLor.Pelnoro.Core {
     [System.Serializable]

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using ElbeLor.Pelnoro.Conf;
-using ElbeLor.Pelnoro.Res;
 using Functions = ElbeLor.Pelnoro.Core.Functions;
 
 namespace ElbeLor.Pelnoro.Core.UI {

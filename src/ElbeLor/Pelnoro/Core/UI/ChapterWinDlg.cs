@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Classifier;
 using ElbeLor.Pelnoro.Core;
 using ElbeLor.Pelnoro.Conf;
 

@@ -1,10 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
-using ElbeLor.Core.Common;
-using ElbeLor.Core.UI;
-using ElbeLor.Core.File;
-using ElbeLor.Core.Facebook;
 using ElbeLor.Pelnoro.Core;
 using ElbeLor.Pelnoro.Conf;
 

@@ -2,7 +2,6 @@
  * Tutorial dialog for extra words. It records itself as the static instance, can fire the title
  * Animator's "show" trigger, and closes from either its OK button or its close button.
  */
-using ElbeLor.Pelnoro.Core.IAP;
 using UnityEngine;
 
 namespace ElbeLor.Pelnoro.Core.UI

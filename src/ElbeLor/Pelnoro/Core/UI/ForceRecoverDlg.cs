@@ -3,7 +3,6 @@
  * record and shows its level and coins, and SelectCloud applies it. DisplayUserData must run
  * first, because SelectCloud uses the stored record.
  */
-using ElbeLor.Pelnoro.Core.IAP;
 using UnityEngine;
 using UnityEngine.UI;
 

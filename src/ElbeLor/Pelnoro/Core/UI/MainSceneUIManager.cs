@@ -11,7 +11,6 @@ using System.Collections;
 using UnityEngine.UI;
 using DG.Tweening;
 using UnityEngine.SceneManagement;
-using ElbeLor.Pelnoro.Core.Service;
 using ElbeLor.Pelnoro.Conf;
 using System;
 
