@@ -124,6 +124,8 @@ public class GameLogic : MonoBehaviour
         if (GlobalVariables.GameType == Constants.NormalGame)
         {
             ProcessNormalGameComplete();
+            DisplayInterstitialAd();
+            InvokeRepeating("DisplayFireworks", 1.4f, 0.8f);
 
             Timer.Schedule(this, 1.4f, delegate () {
                 DialogManager.Instance.ShowDialog("GameWinDlg");

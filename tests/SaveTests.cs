@@ -1,19 +1,12 @@
 using System.Collections.Generic;
 using System.IO;
 using ElbeLor.GameEngine.Libs.DataStore;
-using ElbeLor.Pelnoro.Conf;
 using ElbeLor.Pelnoro.Core;
-using UnityEngine;
 using Xunit;
 
+[Collection("InProcess")]
 public class SaveTests
 {
-    static SaveTests()
-    {
-        Engine.PersistentDataPath = Directory.CreateTempSubdirectory("save-").FullName;
-        Configs.Init();
-    }
-
     [Fact]
     public void SavedDataLoadsBackEqual()
     {

@@ -104,7 +104,7 @@ namespace UnityEngine
         // For each null serialized field of type GameObject, Transform or a concrete component, a blank child
         // named after the field is made under the component's object and assigned. A component type that is
         // already above in this chain of placeholders is left null. Null serialized arrays and lists become
-        // empty ones.
+        // empty ones, and null serialized strings "".
         internal static void Fill(Component c)
         {
             Fill(c, new List<Type> { c.GetType() });
@@ -125,6 +125,12 @@ namespace UnityEngine
                 {
                     // Unity never leaves a serialized array or list null: it is empty until content fills it.
                     f.SetValue(c, ft.IsArray ? Array.CreateInstance(ft.GetElementType(), 0) : Activator.CreateInstance(ft));
+                    continue;
+                }
+                if (ft == typeof(string) && f.GetValue(c) == null)
+                {
+                    // Nor a serialized string: it reads "" until content sets it.
+                    f.SetValue(c, string.Empty);
                     continue;
                 }
                 bool isObject = ft == typeof(GameObject);

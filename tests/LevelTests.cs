@@ -1,0 +1,54 @@
+using System;
+using Xunit;
+
+public class LevelTests
+{
+    [Fact]
+    public void LevelWonAndTheNextLoaded()
+    {
+        using (GameProcess game = new GameProcess())
+        {
+            string output = game.Play("wait 5", "swipe CUP", "show", "swipe UP", "wait 1", "swipe CUP", "wait 3", "show",
+                "tap GameWinDlg.BtnNextClicked", "wait 2", "show");
+            string[] refused = GameProcess.LastShow(output.Substring(0, output.IndexOf("> swipe UP")));
+            Assert.Equal(new[] { "row: _ _", "row: _ _ _" }, Array.FindAll(refused, l => l.StartsWith("row:")));
+            string[] won = GameProcess.LastShow(output.Substring(0, output.IndexOf("> tap GameWinDlg")));
+            Assert.Contains("dialog: GameWinDlg", won);
+
+            string[] next = GameProcess.LastShow(output);
+            Assert.Contains("levelText: Level 2", next);
+            Assert.Equal(new[] { "Letter: T", "Letter: A", "Letter: C" }, Array.FindAll(next, l => l.StartsWith("Letter:")));
+            Assert.Equal(new[] { "row: _ _", "row: _ _ _", "row: _ _ _" }, Array.FindAll(next, l => l.StartsWith("row:")));
+            Assert.Equal(2, game.Save.Level);
+        }
+    }
+
+    [Fact]
+    public void LastLevelOfAChapterPaysItsRewardAndOpensTheChapters()
+    {
+        using (GameProcess game = new GameProcess())
+        {
+            game.Save = new ElbeLor.Pelnoro.Core.UserDataStruct { Level = 5, CurrentLevel = 5, TutorialProgress = 7 };
+            string output = game.Play("wait 5", "press Play", "wait 2", "swipe ATE", "swipe EAT", "swipe TEA", "wait 4", "show",
+                "tap GameWinDlg.BtnNextClicked", "wait 4", "show");
+            string[] won = GameProcess.LastShow(output.Substring(0, output.IndexOf("> tap GameWinDlg")));
+            Assert.Contains("ChapterRewardNum: +50", won);
+            Assert.Contains("scene: ChapterScene", GameProcess.LastShow(output));
+            // The three coin stars of TEA, then the chapter's reward.
+            Assert.Equal(200 + 3 * 2 + 50, game.Save.Coin);
+            Assert.Equal(2, game.Save.Chapter);
+        }
+    }
+
+    [Fact]
+    public void WordsFoundBeforeQuittingAreThereAfterARestart()
+    {
+        using (GameProcess game = new GameProcess())
+        {
+            game.Save = new ElbeLor.Pelnoro.Core.UserDataStruct { Level = 7, CurrentLevel = 7, Chapter = 2, CurrentChapter = 2, TutorialProgress = 7 };
+            game.Play("wait 5", "press Play", "wait 2", "swipe ALE", "wait 1", "quit");
+            string[] resumed = GameProcess.LastShow(game.Play("wait 5", "press Play", "wait 3", "show"));
+            Assert.Equal(new[] { "row: A L E", "row: _ _ _", "row: _ _ _ _", "row: * * * *" }, Array.FindAll(resumed, l => l.StartsWith("row:")));
+        }
+    }
+}
