@@ -20,7 +20,23 @@ namespace Player
             Engine.RegisterScene(2, "GameScene", BuildGame);
             Engine.RegisterScene(3, "ChapterScene", BuildChapter);
             RegisterCommon();
+            RegisterTutorials();
+            RegisterChapters();
+            RegisterDaily();
+            RegisterSpinAndAchievements();
+            RegisterShop();
+            RegisterSocial();
+            RegisterSettings();
         }
+
+        // The content of each part of the game, in the files named after it.
+        static partial void RegisterTutorials();
+        static partial void RegisterChapters();
+        static partial void RegisterDaily();
+        static partial void RegisterSpinAndAchievements();
+        static partial void RegisterShop();
+        static partial void RegisterSocial();
+        static partial void RegisterSettings();
 
         private static void BuildInit()
         {

@@ -426,7 +426,7 @@ public class GameLogic : MonoBehaviour
             TutorialManager.Instance.AddTutorial();
         }
 
-        if ((lv == 1) || (lv == 3) || ((lv == 6) && (TutorialManager.Instance != null)))
+        if (((lv == 1) || (lv == 3) || (lv == 6)) && (TutorialManager.Instance != null))
         {
             Timer.Schedule(this, 0.8f, delegate ()
             {

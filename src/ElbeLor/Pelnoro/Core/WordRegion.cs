@@ -712,11 +712,12 @@ namespace ElbeLor.Pelnoro.Core
 
                     AchievementManager.Instance.AchievementProgressForward(Constants.TypeExtraWordFound, 1);
 
-                    if (!TutorialManager.Instance.CheckCurrentTutorial(4))
+                    if (TutorialManager.Instance == null || !TutorialManager.Instance.CheckCurrentTutorial(4))
                     {
                         textPreview.FadeOut();
                         ProcessFoundExtraWord(checkWord);
                         textPreview.SetValidColor();
+                        textPreview.ShowExtraWordAnime();
                     }
                     else
                     {
