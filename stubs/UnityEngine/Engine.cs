@@ -338,8 +338,8 @@ namespace UnityEngine
 
         private static void CallAll(MessageKind kind)
         {
-            int n = behaviours.Count;
-            for (int i = 0; i < n; i++)
+            // The newest first: a scene's scripts see a key before the persistent dialogs made at launch.
+            for (int i = behaviours.Count - 1; i >= 0; i--)
             {
                 MonoBehaviour mb = behaviours[i];
                 if (!mb.started || !mb.enableCalled || !mb.Alive)
