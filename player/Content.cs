@@ -18,7 +18,6 @@ namespace Player
             Engine.RegisterScene(0, "Init", BuildInit);
             Engine.RegisterScene(1, "MainScene", () => { Camera(); Make("MainSceneManager").AddComponent<MainSceneManager>(); });
             Engine.RegisterScene(2, "GameScene", BuildGame);
-            Engine.RegisterScene(3, "ChapterScene", BuildChapter);
             RegisterCommon();
             RegisterTutorials();
             RegisterChapters();
@@ -86,32 +85,8 @@ namespace Player
             region.RightLayout = (RectTransform)region.transform.Find("RightLayout");
         }
 
-        private static void BuildChapter()
-        {
-            Camera();
-            ChapterSceneManager manager = Make("ChapterSceneManager").AddComponent<ChapterSceneManager>();
-            manager.chapters = Make("Chapters");
-            manager.chapters.AddComponent<ScrollRect>();
-            GameObject viewport = Make("Viewport", manager.chapters.transform);
-            viewport.tag = "ChapterViewPort";
-            manager.chapters.AddComponent<ChapterGenerator>().chapterRoot = Make("Content", viewport.transform);
-        }
-
         private static void RegisterCommon()
         {
-            foreach (string widget in new[] { "SelectLevel", "SelectLevelDisabled" })
-            {
-                Engine.RegisterPrefab("Prefabs/UI/Widgets/" + widget, () =>
-                {
-                    GameObject level = Make(widget);
-                    Make("Label", level.transform).AddComponent<Text>();
-                    Make("Solved", level.transform);
-                    Make("BtnEnter", level.transform).AddComponent<Image>();
-                    level.AddComponent<Image>();
-                    level.AddComponent<Button>();
-                    return level;
-                });
-            }
             Engine.RegisterPrefab("Prefabs/Common/TopCanvas", () => Make("TopCanvas").AddComponent<TopCanvasManager>().gameObject);
             Engine.RegisterPrefab("Prefabs/Common/sceneSwitcher", () => Make("sceneSwitcher").AddComponent<SceneSwitch>().gameObject);
             Engine.RegisterPrefab("Prefabs/Common/SceneTransition", () =>
@@ -123,7 +98,6 @@ namespace Player
             });
             Engine.RegisterPrefab("Prefabs/UI/MainSceneUI", BuildMainSceneUI);
             Engine.RegisterPrefab("Prefabs/UI/GameSceneUI", BuildGameSceneUI);
-            Engine.RegisterPrefab("Prefabs/UI/ChapterSceneUI", () => Make("ChapterSceneUI").AddComponent<ChapterSceneUIManager>().gameObject);
             Engine.RegisterPrefab("Prefabs/UI/DailySceneUI", () => Make("DailySceneUI").AddComponent<DailySceneUIManager>().gameObject);
             Engine.RegisterPrefab("Prefabs/UI/Dialogs/Dialogs", () => Make("Dialogs").AddComponent<DialogManager>().gameObject);
 
