@@ -182,7 +182,8 @@ namespace ElbeLor.Pelnoro.Core.UI {
 
         public void BtnHowToPlayClicked()
         {
-    
+            Hide();
+            DialogManager.Instance.ShowDialog("HowToPlayDlg");
         }
 
         public void BtnNotificationClicked()
