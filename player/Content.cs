@@ -166,11 +166,11 @@ namespace Player
             ui.buttons = Make("Buttons", ui.transform);
             Button hint = Button("Hint", ui.buttons.transform, ui.BtnHintClicked);
             ui.hintPriceText = Make("HintPrice", hint.transform).AddComponent<Text>();
-            Button("Shuffle", ui.buttons.transform, ui.BtnShuffleClicked);
-            Button("Setting", ui.buttons.transform, ui.BtnSettingClicked);
-            ui.prizeBtn = Button("Prize", ui.buttons.transform, ui.BtnPrizeClicked).gameObject;
-            ui.rewardVideoBtn = Button("RewardVideo", ui.buttons.transform, ui.BtnRewardVideoClicked).gameObject;
-            ui.superSaleBtn = Button("SuperSale", ui.buttons.transform, ui.BtnSuperSaleClicked).gameObject;
+            Button("Shuffle", ui.buttons.transform, ui.BtnShuffleClicked, "Shuffle");
+            Button("Setting", ui.buttons.transform, ui.BtnSettingClicked, "Settings");
+            ui.prizeBtn = Button("Prize", ui.buttons.transform, ui.BtnPrizeClicked, "Prize").gameObject;
+            ui.rewardVideoBtn = Button("RewardVideo", ui.buttons.transform, ui.BtnRewardVideoClicked, "Free coins").gameObject;
+            ui.superSaleBtn = Button("SuperSale", ui.buttons.transform, ui.BtnSuperSaleClicked, "Sale").gameObject;
             return ui.gameObject;
         }
 
