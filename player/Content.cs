@@ -124,7 +124,7 @@ namespace Player
             Engine.RegisterPrefab("Prefabs/UI/MainSceneUI", BuildMainSceneUI);
             Engine.RegisterPrefab("Prefabs/UI/GameSceneUI", BuildGameSceneUI);
             Engine.RegisterPrefab("Prefabs/UI/ChapterSceneUI", () => Make("ChapterSceneUI").AddComponent<ChapterSceneUIManager>().gameObject);
-            Engine.RegisterPrefab("Prefabs/UI/DailySceneUI", () => Make("DailySceneUI").AddComponent<DailySceneUIManager>().gameObject);
+            Engine.RegisterPrefab("Prefabs/UI/DailySceneUI", BuildDailySceneUI);
             Engine.RegisterPrefab("Prefabs/UI/Dialogs/Dialogs", () => Make("Dialogs").AddComponent<DialogManager>().gameObject);
 
             Engine.RegisterPrefab("Prefabs/UI/Tutorials/Tutorial1", () =>

@@ -17,6 +17,7 @@ public class TutorialDailyUI : MonoBehaviour {
 
     void Awake()
     {
+        instance = this;
         UpdateCamera();
     }
 

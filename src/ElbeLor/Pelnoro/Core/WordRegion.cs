@@ -217,7 +217,7 @@ namespace ElbeLor.Pelnoro.Core
                 }
 
                 // 创建Coin文字
-                if (UserData.Instance.GetService().CurrentLevel == UserData.Instance.GetService().Level
+                if (GlobalVariables.GameType == Constants.NormalGame && UserData.Instance.GetService().CurrentLevel == UserData.Instance.GetService().Level
                     && i == length-1 && levelData.CoinWord == 1 && !word.Found)
                 {
                     CreateStar(word);
@@ -453,7 +453,23 @@ namespace ElbeLor.Pelnoro.Core
 
         public void CreateFromDailyProgress()
         {
-
+            Debug.Log("CreateFromDailyProgress");
+            filledWords = new List<string>(UserData.Instance.GetService().DailyFilledWords);
+            foundExtraWords = new List<string>(UserData.Instance.GetService().DailyFoundExtraWords);
+            hintCount.Clear();
+            foreach (string s in levelData.Answers)
+            {
+                if (!filledWords.Contains(s))
+                {
+                    int hintNum = 0;
+                    UserData.Instance.GetService().DailyHintCount.TryGetValue(s, out hintNum);
+                    hintCount.Add(s, hintNum);
+                }
+            }
+            currHit = UserData.Instance.GetService().CurrentHit;
+            beanNum = UserData.Instance.GetService().ButterflyNum;
+            GlobalVariables.CurrWrongCombo = 0;
+            Invoke("RecoverButterfly", 0.1f);
         }
 
         public void CreateNew()
@@ -554,7 +570,7 @@ namespace ElbeLor.Pelnoro.Core
             {
                 UserData.Instance.GetService().DailyFoundExtraWords.Add(word);
                 UserData.Instance.GetService().DailyHasSavedProgress = true;
-                Debug.Log("SaveFoundExtraWords " + word + " now is " + UserData.Instance.GetService().FoundExtraWords.Count);
+                Debug.Log("SaveFoundExtraWords " + word + " now is " + UserData.Instance.GetService().DailyFoundExtraWords.Count);
             }
         }
 
@@ -1000,7 +1016,7 @@ namespace ElbeLor.Pelnoro.Core
             GameLogic.Instance.touchEnabled = false;
 
             foundExtraWords.Clear();
-            UserData.Instance.GetService().FoundExtraWords.Clear();
+            (GlobalVariables.GameType == Constants.NormalGame ? UserData.Instance.GetService().FoundExtraWords : UserData.Instance.GetService().DailyFoundExtraWords).Clear();
             currHit = 0;
             UserData.Instance.GetService().CurrentHit = 0;
 
@@ -1245,24 +1261,61 @@ namespace ElbeLor.Pelnoro.Core
             return word;
         }
 
+        // The butterfly lands on a random unfilled answer; the first daily game shows its tutorial.
         public void InitButterFly()
         {
+            PutButterfly(FindRandomUnfilledWord());
+            if (!UserData.Instance.GetService().IfDailyTutorialCompleted)
+            {
+                Instantiate(Resources.Load("Prefabs/UI/Tutorials/TutorialDailyGame"));
+            }
         }
 
         private void RecoverButterfly()
         {
+            PutButterfly(UserData.Instance.GetService().CurrentButterflyWord);
+        }
+
+        private void PutButterfly(string word)
+        {
+            Debug.Log("Butterfly on " + word);
+            currButterflyWord = word;
+            currButterflyWordIndex = Array.IndexOf(levelData.Answers, word);
+            UserData.Instance.GetService().CurrentButterflyWord = word;
+            UserData.Instance.GetService().CurrentButterflyWordIndex = currButterflyWordIndex;
+            butterFly.SetActive(true);
+            ButterflyMove();
+            butterFly.transform.DOMove(words[currButterflyWordIndex].transform.position, 0.5f).OnComplete(ButterflyStop);
         }
 
         public void ResetWordRegion()
         {
         }
 
+        // The butterfly's word found: it flies to the progress bar as a star and another lands on an unfilled answer.
         public void MoveButterfly()
         {
+            if (!CheckIfWordFilled(currButterflyWord))
+            {
+                return;
+            }
+            FlyToTop();
+            beanNum++;
+            if (IsAllCellFilled())
+            {
+                butterFly.SetActive(false);
+            }
+            else
+            {
+                PutButterfly(FindRandomUnfilledWord());
+            }
         }
 
         private void FlyToTop()
         {
+            GameObject flyingButterfly = Instantiate(butterFly, TopCanvasManager.Instance.transform);
+            flyingButterfly.transform.position = butterFly.transform.position;
+            flyingButterfly.transform.DOMove(progressBarFill.transform.position, 1f).OnComplete(() => DestroyFlyingButterfly(flyingButterfly));
         }
 
         private void DestroyFlyingButterfly(GameObject flyingButterfly)

@@ -241,9 +241,22 @@ namespace ElbeLor.Pelnoro.Core.UI
             FacebookUtilities.Instance.ShareLink();
         }
 
+        private UnityAction butterflyFlown;
+
+        // The butterflies collected today; each one that reaches the bar adds to it.
         public void InitProgressBar()
         {
             dailyProgressBar.SetActive(true);
+            UpdateProgressBar();
+            if (butterflyFlown == null)
+            {
+                butterflyFlown = new UnityAction(UpdateProgressBar);
+                EventManager.Instance.StartListening(Constants.ButterflyFlyComplete, butterflyFlown);
+            }
+        }
+
+        void UpdateProgressBar()
+        {
             dailyProgressBar.GetComponentInChildren<Text>().text = UserData.Instance.GetService().ButterflyNum.ToString();
         }
     }

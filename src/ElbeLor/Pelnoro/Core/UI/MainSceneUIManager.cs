@@ -336,6 +336,7 @@ namespace ElbeLor.Pelnoro.Core.UI
         {
             UpdateFacebookBtns();
             ShowHideSpin();
+            UpdateDailyChallengeBtn();
         }
 
         void UpdateDailyChallengeBtn()
