@@ -39,6 +39,7 @@ namespace Player
             Engine.PersistentDataPath = data;
             Engine.ResourcesPath = Path.Combine(AppContext.BaseDirectory, "Resources");
             PointAddressesAt(server);
+            Facebook.Unity.FB.AccountFile = facebook;
 
             Content.Register();
             Engine.LoadScene(0);

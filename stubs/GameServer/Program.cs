@@ -2,9 +2,12 @@
 // addresses in Constants by their last path segment and stores what it is sent in the data folder.
 // Usage: GameServer [--port N] [--data DIR]   (defaults 8801 and ./server-data)
 using System;
+using System.Collections.Specialized;
 using System.IO;
 using System.Net;
 using System.Text;
+using System.Web;
+using System.Text.Json.Nodes;
 
 public static class Program
 {
@@ -78,6 +81,20 @@ public static class Program
             case "set_level_enter.php":
                 SetLevelEnter(request, response);
                 break;
+            case "save_multi_data.php":
+                Store("saves.json", ReadForm(request));
+                Reply(response, 200, "success");
+                break;
+            case "get_data.php":
+                Reply(response, 200, Table("saves.json")[request.QueryString["id"] ?? ""]?.GetValue<string>() ?? "");
+                break;
+            case "submit_score.php":
+                Store("scores.json", request.QueryString);
+                Reply(response, 200, "success");
+                break;
+            case "get_rank.php":
+                GetRank(request, response);
+                break;
             default:
                 Reply(response, 404, "not found");
                 break;
@@ -116,6 +133,45 @@ public static class Program
         }
         File.AppendAllText(Path.Combine(dataDir, "level_enter.txt"), level + "\n");
         Reply(response, 200, "success");
+    }
+
+    // The cloud saves (saves.json: account id -> the save the game sent, as text) and the levels
+    // (scores.json: account id -> level), each a JSON object in the data folder.
+    private static JsonObject Table(string name)
+    {
+        string file = Path.Combine(dataDir, name);
+        return File.Exists(file) ? JsonNode.Parse(File.ReadAllText(file)).AsObject() : new JsonObject();
+    }
+
+    // Stores the "data" (saves) or "level" (scores) the fields carry under their "id".
+    private static void Store(string name, NameValueCollection fields)
+    {
+        JsonObject table = Table(name);
+        table[fields["id"]] = name == "scores.json" ? JsonValue.Create(int.Parse(fields["level"])) : JsonValue.Create(fields["data"]);
+        File.WriteAllText(Path.Combine(dataDir, name), table.ToJsonString());
+    }
+
+    private static NameValueCollection ReadForm(HttpListenerRequest request)
+    {
+        using (StreamReader reader = new StreamReader(request.InputStream, Encoding.UTF8))
+        {
+            return HttpUtility.ParseQueryString(reader.ReadToEnd());
+        }
+    }
+
+    // ids=a,b,c: {"a": level, ...} for the ids that have one.
+    private static void GetRank(HttpListenerRequest request, HttpListenerResponse response)
+    {
+        JsonObject scores = Table("scores.json");
+        JsonObject levels = new JsonObject();
+        foreach (string id in (request.QueryString["ids"] ?? "").Split(','))
+        {
+            if (scores[id] != null)
+            {
+                levels[id] = scores[id].DeepClone();
+            }
+        }
+        Reply(response, 200, levels.ToJsonString(), "application/json");
     }
 
     private static void Reply(HttpListenerResponse response, int status, string body, string type = "text/plain")
