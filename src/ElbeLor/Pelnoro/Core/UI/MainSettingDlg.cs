@@ -55,12 +55,12 @@ namespace ElbeLor.Pelnoro.Core.UI {
 				if (FacebookUtilities.Instance.CheckFacebookLogin())
 				{
 					bonusTag.SetActive(false);
-        	        loginFacebookBtn.GetComponentInChildren<Text>().text = "Logout";
+        	        loginFacebookBtn.GetComponentInChildren<Text>(true).text = "Logout";
 				}
 				else
 				{
 					bonusTag.SetActive(true);
-					loginFacebookBtn.GetComponentInChildren<Text>().text = "Data Sync";
+					loginFacebookBtn.GetComponentInChildren<Text>(true).text = "Data Sync";
 				}
 		}
 
