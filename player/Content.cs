@@ -177,6 +177,7 @@ namespace Player
             Button("Setting", ui.BottomButtons.transform, ui.BtnSettingClicked, "Settings");
             Button("Shop", ui.BottomButtons.transform, ui.BtnShopClicked, "Shop");
             ui.BtnAchievement = Button("Achievement", ui.BottomButtons.transform, ui.BtnAchievementClicked, "Achievements").gameObject;
+            Make("Text", Make("RedPoint", ui.BtnAchievement.transform).transform).AddComponent<Text>().text = "!";
             ui.BtnFacebook = Button("Facebook", ui.BottomButtons.transform, ui.BtnFacebookClicked, "Facebook").gameObject;
             ui.BtnFriend = Button("Friends", ui.BottomButtons.transform, ui.BtnFriendsClicked, "Friends").gameObject;
             ui.BtnInbox = Button("Inbox", ui.BottomButtons.transform, ui.BtnInboxClicked, "Inbox").gameObject;

@@ -9,13 +9,14 @@ namespace ElbeLor.Pelnoro.Conf
         public static int SpinRewardHintDiscount = 1;
 
         // One entry per wheel slot; "index" is the slot's position, "num" the coins or the hint
-        // discount in percent, "weight" its chance.
+        // discount in percent (one that leaves a whole hint price, as the wheel shows it), "weight"
+        // its chance.
         public static Dictionary<string, int>[] Rewards =
         {
             new Dictionary<string, int> { { "index", 0 }, { "type", 0 }, { "num", 20 }, { "weight", 30 } },
-            new Dictionary<string, int> { { "index", 1 }, { "type", 1 }, { "num", 50 }, { "weight", 10 } },
+            new Dictionary<string, int> { { "index", 1 }, { "type", 1 }, { "num", 60 }, { "weight", 10 } },
             new Dictionary<string, int> { { "index", 2 }, { "type", 0 }, { "num", 50 }, { "weight", 20 } },
-            new Dictionary<string, int> { { "index", 3 }, { "type", 1 }, { "num", 25 }, { "weight", 15 } },
+            new Dictionary<string, int> { { "index", 3 }, { "type", 1 }, { "num", 20 }, { "weight", 15 } },
             new Dictionary<string, int> { { "index", 4 }, { "type", 0 }, { "num", 100 }, { "weight", 10 } },
             new Dictionary<string, int> { { "index", 5 }, { "type", 0 }, { "num", 30 }, { "weight", 15 } },
         };

@@ -1,7 +1,8 @@
 /*
  * What every scene does when the app goes to the background, comes back or quits: the data is
- * saved with the time the player left (TimeManager counts the days away from it). Coming back
- * from the store or the mail app after the rate prompt pays the rate reward once.
+ * saved with the time the player left (TimeManager counts the days away from it) and the reminders
+ * are handed to the device, to be cancelled on coming back. Coming back from the store or the mail
+ * app after the rate prompt pays the rate reward once.
  */
 using System;
 
@@ -16,6 +17,7 @@ namespace ElbeLor.Pelnoro.Core
                 SaveQuitTime();
                 return;
             }
+            NotificationManager.UnregisterAllNotifications();
             if (GlobalVariables.RateOrMailReward)
             {
                 GlobalVariables.RateOrMailReward = false;
@@ -41,6 +43,7 @@ namespace ElbeLor.Pelnoro.Core
         {
             UserData.Instance.GetService().LastQuitTime = DateTime.Now.Ticks;
             UserData.Instance.Save();
+            NotificationManager.RegisterNotifications();
         }
     }
 }

@@ -91,6 +91,19 @@ namespace ElbeLor.Pelnoro.Core.UI
             UpdateUI();
             CheckMessages();
 
+            // Queued first, as each of them opens the next queued dialog when done: the update
+            // prompt once a day while the server has a newer version, the update reward once.
+            if (GlobalVariables.ShowUpdate && !UserData.Instance.GetService().UpdateDlgDisplayed)
+            {
+                UserData.Instance.GetService().UpdateDlgDisplayed = true;
+                GlobalVariables.DialogOpenList.Enqueue("UpdateDlg");
+            }
+            if (UserData.Instance.GetService().PreviousVersion < GeneralConfig.Version)
+            {
+                UserData.Instance.GetService().PreviousVersion = GeneralConfig.Version;
+                GlobalVariables.DialogOpenList.Enqueue("RewardUpdateDlg");
+            }
+
             int leaveDay = TimeManager.GetLeaveDay();
 
             GlobalVariables.RewardRecallDay = NotificationManager.GetNotificationRewardDay(leaveDay);

@@ -1,0 +1,71 @@
+// The daily spin: what the wheel draws is read from the game's log, then the claim is checked.
+using System;
+using System.Linq;
+using System.Text.RegularExpressions;
+using ElbeLor.Pelnoro.Conf;
+using ElbeLor.Pelnoro.Core;
+using Xunit;
+
+public class SpinTests
+{
+    private static readonly string[] Spin = { "wait 5", "show", "tap DailySpinDlg.BtnClicked", "wait 7", "show", "press Claim", "wait 4", "show" };
+
+    private static Match Drawn(string output)
+    {
+        return Regex.Match(output, @"The reward type is: (\d) ,reward amount is:(\d+)");
+    }
+
+    [Fact]
+    public void SpinAboveTheSpinLevelPaysTheDrawnCoinsOnceADay()
+    {
+        using (GameProcess game = new GameProcess())
+        {
+            UserDataStruct save = InProcessGame.At(12, 2);
+            save.RewardVideoTutorialFinished = true;
+            game.Save = save;
+            string output = game.Play(Spin);
+            Assert.Contains("dialog: DailySpinDlg", GameProcess.LastShow(output.Substring(0, output.IndexOf("> tap"))));
+            // Below level 50 the wheel only draws coins.
+            Assert.Equal("0", Drawn(output).Groups[1].Value);
+            int coins = int.Parse(Drawn(output).Groups[2].Value);
+            string[] stopped = GameProcess.LastShow(output.Substring(0, output.IndexOf("> press Claim")));
+            Assert.Contains("Claim: Claim", stopped);
+            Assert.Contains("info: You have earned " + coins + " coins.", stopped);
+            string[] claimed = GameProcess.LastShow(output);
+            Assert.DoesNotContain("dialog: DailySpinDlg", claimed);
+            Assert.DoesNotContain("Spin: Spin", claimed);
+            Assert.Equal(200 + coins, game.Save.Coin);
+
+            save = game.Save;
+            save.LastLoginTime = DateTime.Today.AddDays(-1).Ticks;
+            game.Save = save;
+            Assert.Contains("Spin: Spin", GameProcess.LastShow(game.Play("wait 5", "show")));
+        }
+    }
+
+    [Fact]
+    public void SpinAtLevelFiftyCanWinAHintDiscount()
+    {
+        using (GameProcess game = new GameProcess())
+        {
+            UserDataStruct save = InProcessGame.At(50, 4);
+            save.RewardVideoTutorialFinished = true;
+            // An earlier discount, run out: the wheel draws coins or that same discount.
+            save.HintDiscountAmount = 20;
+            game.Save = save;
+            string output = game.Play(Spin.Concat(new[] { "tap MainSceneUIManager.PlayBtnClicked", "wait 3", "show" }).ToArray());
+            int num = int.Parse(Drawn(output).Groups[2].Value);
+            if (Drawn(output).Groups[1].Value == "1")
+            {
+                Assert.Equal(20, num);
+                int price = GameConfig.Prices[GameConfig.HintPrice];
+                Assert.Contains("HintPrice: " + price * (100 - num) / 100, GameProcess.LastShow(output));
+                Assert.True(game.Save.Spinned);
+            }
+            else
+            {
+                Assert.Equal(200 + num, game.Save.Coin);
+            }
+        }
+    }
+}
