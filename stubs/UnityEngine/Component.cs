@@ -143,6 +143,7 @@ namespace UnityEngine
     public class MonoBehaviour : Behaviour
     {
         internal bool awakened;
+        internal bool awaking;          // inside its Awake: a reparent there must not enable it yet
         internal bool enableCalled;     // OnEnable ran and OnDisable has not since
         internal bool started;
 

@@ -121,7 +121,7 @@ namespace UnityEngine
         private static void ReconcileOne(MonoBehaviour mb)
         {
             GameObject go = mb.owner;
-            if (mb.destroyed || (object)go == null || go.destroyed)
+            if (mb.destroyed || (object)go == null || go.destroyed || mb.awaking)
             {
                 return;
             }
@@ -132,7 +132,9 @@ namespace UnityEngine
                     return;
                 }
                 mb.awakened = true;
+                mb.awaking = true;
                 Call(mb, Messages.For(mb.GetType()).Awake, null);
+                mb.awaking = false;
             }
             bool want = go.activeInHierarchy && mb.enabled && !mb.destroyed;
             if (want && !mb.enableCalled)
