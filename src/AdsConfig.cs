@@ -7,4 +7,7 @@ public static class AdsConfig
     public static string AppLovinAdsID = "applovin-sdk-key";
     public static string FacebookBannerID = "facebook-banner";
     public static string FacebookInterstitialID = "facebook-interstitial";
+    public static string UnityAdsGameID = "unity-ads-game";
+    public static string UnityAdsInterstitialID = "video";
+    public static string UnityAdsRewardVideoID = "rewardedVideo";
 }

@@ -18,6 +18,7 @@ public class ChartBoostManager : BaseAdManager
 	void Start()
 	{
         Debug.Log("Chartboost ads start");
+        SetupDelegates();
     }
 
     private void SetupDelegates()

@@ -1,6 +1,10 @@
+/*
+ * The Unity Ads provider: interstitials and reward videos from two placements; Unity Ads caches its
+ * videos itself, and has no banner here.
+ */
 using UnityEngine;
+using UnityEngine.Advertisements;
 
-// SKELETON (issue 9 fills it): the Unity Ads provider.
 public class UnityAdsManager : BaseAdManager
 {
     private static UnityAdsManager instance;
@@ -15,15 +19,70 @@ public class UnityAdsManager : BaseAdManager
         instance = this;
     }
 
-    public override void RequestBanner() { }
-    public override void RequestInterstitial() { }
-    public override void RequestRewardVideo() { }
-    public override void ShowBanner() { }
-    public override void HideBanner() { }
-    public override void DestroyBanner() { }
-    public override void ShowInterstitial() { }
-    public override void ShowRewardVideo() { }
-    public override bool IsInterstitialLoaded() { return false; }
-    public override bool IsRewardVideoLoaded() { return false; }
-    public override bool IsBannerLoaded() { return false; }
+    void Start()
+    {
+        Debug.Log("unity ads start");
+        Advertisement.Initialize(AdsConfig.UnityAdsGameID);
+    }
+
+    public override void RequestBanner()
+    {
+    }
+
+    public override void RequestInterstitial()
+    {
+    }
+
+    public override void RequestRewardVideo()
+    {
+    }
+
+    public override void ShowBanner()
+    {
+        Debug.Log("error, unity ads do not support banner");
+    }
+
+    public override void HideBanner()
+    {
+    }
+
+    public override void DestroyBanner()
+    {
+    }
+
+    public override void ShowInterstitial()
+    {
+        Advertisement.Show(AdsConfig.UnityAdsInterstitialID);
+    }
+
+    public override void ShowRewardVideo()
+    {
+        ShowOptions options = new ShowOptions();
+        options.resultCallback = HandleRewardVideoResult;
+        Advertisement.Show(AdsConfig.UnityAdsRewardVideoID, options);
+    }
+
+    private void HandleRewardVideoResult(ShowResult result)
+    {
+        Debug.Log("unity ads reward video " + result);
+        if (result == ShowResult.Finished)
+        {
+            GiveVideoReward();
+        }
+    }
+
+    public override bool IsInterstitialLoaded()
+    {
+        return Advertisement.IsReady(AdsConfig.UnityAdsInterstitialID);
+    }
+
+    public override bool IsRewardVideoLoaded()
+    {
+        return Advertisement.IsReady(AdsConfig.UnityAdsRewardVideoID);
+    }
+
+    public override bool IsBannerLoaded()
+    {
+        return false;
+    }
 }
