@@ -56,7 +56,6 @@ public class AdTests
         using (GameProcess game = ShopTests.AtMenu(12))
         {
             game.ServerUrl = server.Url;
-            File.WriteAllText(Path.Combine(server.Data, "ad_weight.json"), AdRuleTests.DefaultWeights.Replace('\'', '"'));
             Assert.Contains("Successfully submitted start level data to server.", game.Play("wait 5", "tap Analysis.StartLevel 12", "wait 1"));
             Assert.Equal("12\n", File.ReadAllText(Path.Combine(server.Data, "level_enter.txt")));
         }

@@ -18,11 +18,10 @@ public class SocialTests
         + " \"invitable_friends\": [ { \"id\": \"i1\", \"name\": \"Dee\" }, { \"id\": \"i2\", \"name\": \"Eve\" } ],"
         + " \"apprequests\": [ { \"id\": \"r1\", \"from\": \"101\" }, { \"id\": \"r2\", \"from\": \"102\" } ] }";
 
-    // The server stand-in with ad weights and levels for Ann (30) and Bob (5).
+    // The server stand-in with levels for Ann (30) and Bob (5).
     public static ServerProcess Server()
     {
         ServerProcess server = new ServerProcess();
-        File.WriteAllText(Path.Combine(server.Data, "ad_weight.json"), "{\"Banner\":{},\"Interstitial\":{},\"RewardVideo\":{}}");
         using (HttpClient client = new HttpClient())
         {
             client.GetStringAsync(server.Url + "/x/submit_score.php?id=101&level=30").Wait();

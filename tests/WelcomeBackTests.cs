@@ -49,7 +49,6 @@ public class WelcomeBackTests
     {
         using (ServerProcess server = new ServerProcess())
         {
-            File.WriteAllText(Path.Combine(server.Data, "ad_weight.json"), "{\"Banner\":{},\"Interstitial\":{},\"RewardVideo\":{}}");
             foreach (string force in new[] { "0", "1" })
             {
                 using (GameProcess game = new GameProcess { ServerUrl = server.Url })

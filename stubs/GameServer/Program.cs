@@ -118,7 +118,8 @@ public static class Program
         }
         else
         {
-            Reply(response, 404, "not found");
+            // Not found, with nothing in the body: the game then keeps its default weights.
+            Reply(response, 404, "");
         }
     }
 
