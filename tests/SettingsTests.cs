@@ -28,8 +28,8 @@ public class SettingsTests
             string output = game.Play("wait 5", "tap MainSceneUIManager.BtnSettingClicked", "press Sound", "press Music", "press Notification", "quit");
             Assert.Contains("sound effects muted True", output);
             Assert.Contains("music muted True", output);
-            // NotificationManager.ClearNotifications (issue 8) prints the reminders it clears.
-            Assert.Contains("disable notification", output);
+            Assert.Contains("Notifications: delivered cleared", output);
+            Assert.DoesNotContain("Notifications: scheduled", output);
             Assert.False(game.Save.SoundEnabled || game.Save.MusicEnabled || game.Save.NotificationEnabled);
 
             string restart = game.Play("wait 5", "quit");
