@@ -1,5 +1,5 @@
 /*
- * The tutorials of levels 3 and 6 and of the reward video (their steps, each with its text and the
+ * The tutorials of levels 1, 3 and 6 and of the reward video (their steps, each with its text and the
  * button that moves it on), and the extra-word prize dialog with its buttons bound.
  */
 using ElbeLor.Pelnoro.Core.UI;
@@ -13,6 +13,18 @@ namespace Player
     {
         static partial void RegisterTutorials()
         {
+            Engine.RegisterPrefab("Prefabs/UI/Tutorials/Tutorial1", () =>
+            {
+                GameObject tutorial = Make("Tutorial1");
+                for (int i = 1; i <= 2; i++)
+                {
+                    Make("Line" + i, tutorial.transform).AddComponent<LineRenderer>().positionCount = 2;
+                }
+                Tutorial1 first = tutorial.AddComponent<Tutorial1>();
+                first.info1 = TutorialStep("info1", tutorial.transform, "Swipe the letters U and P to make UP.", null, null, true);
+                first.info2 = TutorialStep("info2", tutorial.transform, "Now swipe C, U and P to make CUP.", null, null, false);
+                return tutorial;
+            });
             Engine.RegisterPrefab("Prefabs/UI/Tutorials/Tutorial2", () =>
             {
                 Tutorial2 tutorial = Make("Tutorial2").AddComponent<Tutorial2>();

@@ -101,14 +101,15 @@ namespace Player
             Engine.RegisterPrefab("Prefabs/UI/DailySceneUI", BuildDailySceneUI);
             Engine.RegisterPrefab("Prefabs/UI/Dialogs/Dialogs", () => Make("Dialogs").AddComponent<DialogManager>().gameObject);
 
-            Engine.RegisterPrefab("Prefabs/UI/Tutorials/Tutorial1", () =>
+            Engine.RegisterPrefab("Prefabs/UI/Dialogs/GameWinDlg", () =>
             {
-                GameObject tutorial = Make("Tutorial1");
-                for (int i = 1; i <= 2; i++)
-                {
-                    Make("Line" + i, tutorial.transform).AddComponent<LineRenderer>().positionCount = 2;
-                }
-                return tutorial.AddComponent<Tutorial1>().gameObject;
+                GameWinDlg dlg = Make("GameWinDlg").AddComponent<GameWinDlg>();
+                dlg.Title = Make("Title", dlg.transform);
+                Make("Text", dlg.Title.transform).AddComponent<Text>().text = "Well done!";
+                dlg.Buttons = Make("Buttons", dlg.transform);
+                dlg.BtnNext = Button("Next", dlg.Buttons.transform, dlg.BtnNextClicked, "Next").gameObject;
+                dlg.BtnShare = Button("Share", dlg.Buttons.transform, dlg.BtnShareClicked, "Share").gameObject;
+                return dlg.gameObject;
             });
             Engine.RegisterPrefab("Prefabs/Game/PanLetter", () =>
             {
