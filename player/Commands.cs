@@ -139,8 +139,11 @@ namespace Player
             {
                 if (text.enabled && text.text != string.Empty && text.color.a > 0)
                 {
-                    // A button's label (Unity names it "Text") is shown under the button's name.
-                    Console.WriteLine(Name(t.name == "Text" ? t.parent : t) + ": " + text.text.Replace("\n", " / "));
+                    // A button's label (Unity names it "Text") is shown under the button's name; a
+                    // coloured text with its colour.
+                    Color32 c = text.color;
+                    string colour = c.r + c.g + c.b == 3 * 255 ? string.Empty : string.Format(" (#{0:X2}{1:X2}{2:X2})", c.r, c.g, c.b);
+                    Console.WriteLine(Name(t.name == "Text" ? t.parent : t) + ": " + text.text.Replace("\n", " / ") + colour);
                 }
             }
             Word word = t.GetComponents<Word>().FirstOrDefault();
