@@ -58,7 +58,7 @@ namespace Player
         }
 
         // Every address in Constants (the fixed IP too) goes to the --server origin.
-        private static void PointAddressesAt(string server)
+        public static void PointAddressesAt(string server)
         {
             foreach (FieldInfo field in typeof(Constants).GetFields(BindingFlags.Public | BindingFlags.Static))
             {

@@ -20,6 +20,8 @@ public class InProcessGame
     {
         Engine.PersistentDataPath = Directory.CreateTempSubdirectory("inprocess-").FullName;
         Engine.ResourcesPath = Path.Combine(AppContext.BaseDirectory, "Resources");
+        // As the player's --server does: no address of the game leaves this machine (port 9 is closed).
+        Player.Program.PointAddressesAt("http://127.0.0.1:9");
         Player.Content.Register();
         Engine.LoadScene(0);
         Engine.Run(5);
