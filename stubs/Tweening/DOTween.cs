@@ -209,20 +209,8 @@ namespace DG.Tweening
                 }));
         }
 
-        public static Tweener DOFade(this Image target, float endValue, float duration)
-        {
-            float from = 0f;
-            return TweenManager.Add(new Tweener(target, duration,
-                () => from = target.color.a,
-                t =>
-                {
-                    Color c = target.color;
-                    c.a = from + (endValue - from) * t;
-                    target.color = c;
-                }));
-        }
-
-        public static Tweener DOFade(this Text target, float endValue, float duration)
+        // Image and Text alike.
+        public static Tweener DOFade(this Graphic target, float endValue, float duration)
         {
             float from = 0f;
             return TweenManager.Add(new Tweener(target, duration,
