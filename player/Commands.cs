@@ -33,7 +33,11 @@ namespace Player
                     Tap(arg);
                     break;
                 case "press":
-                    GameObject target = Active().FirstOrDefault(go => PathOf(go.transform).EndsWith("/" + arg));
+                    // NAME N presses the Nth active match (the first by default).
+                    string[] press = arg.Split(' ');
+                    int nth = 1;
+                    GameObject target = press.Length == 2 && !int.TryParse(press[1], out nth) ? null
+                        : Active().Where(go => PathOf(go.transform).EndsWith("/" + press[0])).Skip(nth - 1).FirstOrDefault();
                     if (target == null || !Engine.Press(target))
                     {
                         Console.WriteLine("press refused: " + arg);
@@ -79,8 +83,17 @@ namespace Player
                 Console.WriteLine("nothing to tap: " + arg);
                 return;
             }
-            object[] values = method.GetParameters()
-                .Select((p, i) => Convert.ChangeType(parts[i + 1], p.ParameterType, CultureInfo.InvariantCulture)).ToArray();
+            object[] values;
+            try
+            {
+                values = method.GetParameters()
+                    .Select((p, i) => Convert.ChangeType(parts[i + 1], p.ParameterType, CultureInfo.InvariantCulture)).ToArray();
+            }
+            catch (Exception e) when (e is FormatException || e is OverflowException)
+            {
+                Console.WriteLine("tap refused: " + arg);
+                return;
+            }
             try
             {
                 method.Invoke(target, values);
@@ -149,7 +162,8 @@ namespace Player
             Word word = t.GetComponents<Word>().FirstOrDefault();
             if (word != null && word.Cells != null)
             {
-                Console.WriteLine("row: " + string.Join(" ", word.Cells.Select(Cell)));
+                bool butterfly = WordRegion.Instance.butterFly.activeSelf && t.name == WordRegion.Instance.currButterflyWord;
+                Console.WriteLine("row: " + string.Join(" ", word.Cells.Select(Cell)) + (butterfly ? " (butterfly)" : string.Empty));
                 return;
             }
             for (int i = 0; i < t.childCount; i++)

@@ -24,6 +24,12 @@ namespace Player
                 Label("FinishedLabel", item.transform, "Claimed").SetActive(false);
                 return item;
             });
+            Engine.RegisterPrefab("Prefabs/UI/Widgets/DailyBonusDisableItem", () =>
+            {
+                GameObject item = Make("DailyBonusDisableItem");
+                Label("Locked", item.transform, "Locked");
+                return item;
+            });
             Engine.RegisterPrefab("Prefabs/UI/Dialogs/DailyWinDlg", () =>
             {
                 DailyWinDlg dlg = Make("DailyWinDlg").AddComponent<DailyWinDlg>();

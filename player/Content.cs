@@ -111,6 +111,13 @@ namespace Player
                 dlg.BtnShare = Button("Share", dlg.Buttons.transform, dlg.BtnShareClicked, "Share").gameObject;
                 return dlg.gameObject;
             });
+            Engine.RegisterPrefab("Prefabs/UI/Dialogs/MoreComingDlg", () =>
+            {
+                MoreComingDlg dlg = Make("MoreComingDlg").AddComponent<MoreComingDlg>();
+                Make("Text", dlg.transform).AddComponent<Text>().text = "You have played every level. More are coming soon!";
+                Button("OK", dlg.transform, dlg.BtnOkClicked, "OK");
+                return dlg.gameObject;
+            });
             Engine.RegisterPrefab("Prefabs/Game/PanLetter", () =>
             {
                 GameObject letter = Make("PanLetter");

@@ -100,8 +100,7 @@ public class DailyTests
             string butterfly = game.Save.CurrentButterflyWord;
 
             string output = game.Play("wait 5", "press DailyChallenge", "wait 3", "show");
-            Assert.Equal(answers.Select(a => Row(a == answers[0] ? a : new string('_', a.Length))), Rows(GameProcess.LastShow(output)));
-            Assert.Contains("Butterfly on " + butterfly, output.Substring(output.IndexOf("CreateFromDailyProgress")));
+            Assert.Equal(answers.Select(a => Row(a == answers[0] ? a : new string('_', a.Length)) + (a == butterfly ? " (butterfly)" : "")), Rows(GameProcess.LastShow(output)));
         }
     }
 
@@ -181,6 +180,13 @@ public class DailyRuleTests
         SceneManager.LoadScene("DailyScene");
         Engine.Run(2);
         Assert.Equal(new[] { "5/5", "10/10", "10/15", "0/20" }, Tiers("ProgressText").Select(t => t.text));
+
+        // On this second visit the first visit's tiers are gone: tier 2 is paid once and only 4 tiers show.
+        int coin = data.Coin;
+        Assert.True(Engine.Press(Engine.Roots.SelectMany(r => r.GetComponentsInChildren<Image>()).Where(i => i.name == "Claim").ElementAt(1).gameObject));
+        Engine.Run(3);
+        Assert.Equal(coin + 60, data.Coin);
+        Assert.Equal(new[] { "5/5", "10/10", "10/15", "0/20" }, Tiers("ProgressText").Select(t => t.text));
     }
 
     [Fact]
@@ -192,7 +198,8 @@ public class DailyRuleTests
         Assert.Null(LevelManager.Instance.ReadDailyData("20261130"));
     }
 
-    // Only the butterfly's word gives a star; the butterfly then moves to a word not yet found.
+    // Only the butterfly's word gives a star; the butterfly then moves to a word not yet found. A
+    // hint reveals nothing in the daily game, so it takes no coins.
     [Fact]
     public void ButterflyWordGivesAStarAndTheButterflyMovesOn()
     {
@@ -202,6 +209,8 @@ public class DailyRuleTests
         GlobalVariables.GameType = Constants.DailyChallenge;
         SceneManager.LoadScene("GameScene");
         Engine.Run(2);
+        GameSceneUIManager.Instance.BtnHintClicked();
+        Assert.Equal(200, data.Coin);
         WordRegion region = WordRegion.Instance;
         string butterfly = region.currButterflyWord;
         string other = LevelManager.Instance.ReadDailyData(Functions.Instance.GetChallengeLevelFileName()).Answers.First(a => a != butterfly);

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using Xunit;
 
 public class LevelTests
@@ -37,6 +38,23 @@ public class LevelTests
             // The three coin stars of TEA, then the chapter's reward.
             Assert.Equal(200 + 3 * 2 + 50, game.Save.Coin);
             Assert.Equal(2, game.Save.Chapter);
+        }
+    }
+
+    [Fact]
+    public void LastLevelPaysTheLastChapterRewardAndSaysMoreAreComing()
+    {
+        using (GameProcess game = new GameProcess())
+        {
+            game.Save = new ElbeLor.Pelnoro.Core.UserDataStruct { Level = 50, CurrentLevel = 50, Chapter = 4, CurrentChapter = 4, TutorialProgress = 7, RewardVideoTutorialFinished = true, Coin = 0 };
+            string[] swipes = Array.ConvertAll(new[] { "BIT", "RIM", "TIME", "TRIM", "MERIT", "TIMER", "TRIBE", "TIMBER" }, w => "swipe " + w);
+            string output = game.Play(new[] { "wait 5", "press Play", "wait 2" }.Concat(swipes)
+                .Concat(new[] { "wait 4", "show", "tap GameWinDlg.BtnNextClicked", "wait 6", "show", "press OK", "wait 3", "show" }).ToArray());
+            Assert.Contains("ChapterRewardNum: +200", GameProcess.LastShow(output.Substring(0, output.IndexOf("> tap GameWinDlg"))));
+            Assert.Contains("dialog: MoreComingDlg", GameProcess.LastShow(output.Substring(0, output.IndexOf("> press OK"))));
+            Assert.Contains("scene: MainScene", GameProcess.LastShow(output));
+            // The coin stars of the coin word, then the last chapter's reward.
+            Assert.Equal(6 * 2 + 200, game.Save.Coin);
         }
     }
 

@@ -47,11 +47,16 @@ namespace UnityEngine.Events
             listeners.RemoveAll(l => !l.persistent);
         }
 
-        // Each listener runs in turn; an exception is logged and the next listener still runs.
+        // Each listener runs in turn, but none whose target object has been destroyed; an exception is
+        // logged and the next listener still runs.
         protected void InvokeAll(Action<Delegate> invoke)
         {
             foreach (Listener l in listeners.ToArray())
             {
+                if (l.call.Target is Object target && target == null)
+                {
+                    continue;
+                }
                 try
                 {
                     invoke(l.call);

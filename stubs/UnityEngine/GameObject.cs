@@ -52,7 +52,7 @@ namespace UnityEngine
 
         public bool activeSelf
         {
-            get { return activeFlag; }
+            get { return activeFlag && !destroyed; }
         }
 
         public bool activeInHierarchy

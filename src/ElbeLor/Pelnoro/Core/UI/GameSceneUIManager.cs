@@ -154,6 +154,11 @@ namespace ElbeLor.Pelnoro.Core.UI
 
         public void BtnHintClicked()
         {
+            // A hint reveals a letter only in a normal game (WordRegion.ShowHint).
+            if (GlobalVariables.GameType != Constants.NormalGame)
+            {
+                return;
+            }
             UserDataStruct data = UserData.Instance.GetService();
             int price = GetHintPrice();
             if (data.Coin < price)

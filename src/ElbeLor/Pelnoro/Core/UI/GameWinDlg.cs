@@ -79,7 +79,7 @@ public class GameWinDlg : Dialog
 				ChapterReward.transform.localScale = new Vector3(1f, 1f, 1f);
 
 				Text shareRewardNum = ShareReward.GetComponentInChildren<Text>();
-				shareRewardNum.text = "+" + ((int)(GameConfig.ChapterRewards[UserData.Instance.GetService().Chapter - 2] * 1.5f));
+				shareRewardNum.text = "+" + ((int)(GameConfig.ChapterRewards[LevelManager.Instance.GetChapter(UserData.Instance.GetService().CurrentLevel - 1) - 1] * 1.5f));
 			}
 			else
 			{
@@ -233,7 +233,7 @@ public class GameWinDlg : Dialog
 		Panel.GetComponent<Canvas>().sortingOrder = 10;
 		AudioManager.Instance.PlayAudioEffect("chapter_clear");
 		ChapterReward.SetActive(true);
-		int bonus = GameConfig.ChapterRewards[UserData.Instance.GetService().Chapter - 2];
+		int bonus = GameConfig.ChapterRewards[LevelManager.Instance.GetChapter(UserData.Instance.GetService().CurrentLevel - 1) - 1];
 		ChapterRewardNum.text = "+" + bonus;
 
     	slider.SetNativeSize();
@@ -308,7 +308,7 @@ public class GameWinDlg : Dialog
 	public void ShowGiveBonus()
 	{
         UnityEngine.Debug.Log("give chapter bonus");
-		int bonus = GameConfig.ChapterRewards[UserData.Instance.GetService().Chapter - 2];
+		int bonus = GameConfig.ChapterRewards[LevelManager.Instance.GetChapter(UserData.Instance.GetService().CurrentLevel - 1) - 1];
         TopCanvasManager.Instance.ShowRewardCoin(ChapterReward.transform.position, Functions.Instance.GetCurrentCoinImage().transform.position, 0f, bonus, 3);
     }
 
@@ -334,7 +334,7 @@ public class GameWinDlg : Dialog
     {
     	if(gameObject.activeSelf)
     	{
-    		int bonus = (int)(GameConfig.ChapterRewards[UserData.Instance.GetService().Chapter - 2] * 1.5f);
+    		int bonus = (int)(GameConfig.ChapterRewards[LevelManager.Instance.GetChapter(UserData.Instance.GetService().CurrentLevel - 1) - 1] * 1.5f);
     		Functions.Instance.UmengAnalysis("ShareChapterWin");
 	        TopCanvasManager.Instance.ShowRewardCoin(ShareReward.transform.position, Functions.Instance.GetCurrentCoinImage().transform.position, 0f, bonus, 3);
     	}

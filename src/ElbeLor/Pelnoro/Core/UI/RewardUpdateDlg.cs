@@ -48,7 +48,7 @@ namespace ElbeLor.Pelnoro.Core.UI
             for (int i = 0; i < result.Length; i++)
             {
                 Debug.Log("sentence " + result[i]);
-                textShow += result[i];
+                textShow += (i == 0 ? string.Empty : "\n") + result[i];
             }
 
             updateText.text = textShow;
