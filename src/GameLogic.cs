@@ -94,7 +94,7 @@ public class GameLogic : MonoBehaviour
             show = false;
         }
 
-        if (UserData.Instance.GetService().Level > GameConfig.SuperSaleStartLevel)
+        if (UserData.Instance.GetService().Level > GameConfig.StartLevels[GameConfig.SuperSaleStartLevel])
         {
             SuperSaleManager.UpdateSuperSale();
             if (SuperSaleManager.IsShowSuperSale() && !GlobalVariables.SuperSaleDisplayed)
@@ -403,7 +403,7 @@ public class GameLogic : MonoBehaviour
 
     void ShowRewardVideoTute()
     {
-        if ((UserData.Instance.GetService().Level >= GameConfig.StartLevels[GameConfig.RewardVideoStartLevel]) && (UserData.Instance.GetService().Level != GameConfig.SuperSaleStartLevel) && (UserData.Instance.GetService().RewardVideoTutorialFinished == false) && (ElbeLorAdManager.Instance.IsRewardVideoLoaded()))
+        if ((UserData.Instance.GetService().Level >= GameConfig.StartLevels[GameConfig.RewardVideoStartLevel]) && (UserData.Instance.GetService().Level != GameConfig.StartLevels[GameConfig.SuperSaleStartLevel]) && (UserData.Instance.GetService().RewardVideoTutorialFinished == false) && (ElbeLorAdManager.Instance.IsRewardVideoLoaded()))
         {
             GameObject tute = Instantiate(Resources.Load<GameObject>("Prefabs/UI/Tutorials/TutorialRewardVideo"));
             UserData.Instance.GetService().RewardVideoTutorialFinished = true;

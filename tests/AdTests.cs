@@ -9,14 +9,15 @@ using Xunit;
 
 public class AdTests
 {
+    // The level's video button, until the day's last video has been watched.
     [Fact]
     public void RewardVideosPayTheShownCoinsUpToTheDailyLimit()
     {
-        using (GameProcess game = ShopTests.AtMenu(12))
+        using (GameProcess game = ShopTests.AtMenu(9))
         {
-            string[] video = { "tap MainSceneUIManager.BtnShopClicked", "tap ShopDlg.CloseShopDlg", "wait 1", "tap RewardVideoDlg.BtnOkClicked", "wait 1", "show", "tap RewardVideoCoinDlg.BtnOkClicked", "wait 3" };
-            string[] commands = new[] { "wait 5" }.Concat(Enumerable.Repeat(video, GameConfig.RewardVideoLimit).SelectMany(c => c))
-                .Concat(new[] { "tap MainSceneUIManager.BtnShopClicked", "tap ShopDlg.CloseShopDlg", "wait 1", "show" }).ToArray();
+            string[] video = { "press RewardVideo", "wait 1", "tap RewardVideoDlg.BtnOkClicked", "wait 1", "show", "tap RewardVideoCoinDlg.BtnOkClicked", "wait 3" };
+            string[] commands = new[] { "wait 5", "press Play", "wait 3" }.Concat(Enumerable.Repeat(video, GameConfig.RewardVideoLimit).SelectMany(c => c))
+                .Concat(new[] { "show" }).ToArray();
             string[] shows = ShopTests.Shows(game.Play(commands));
             int paid = 0;
             foreach (string show in shows.Take(GameConfig.RewardVideoLimit))
@@ -24,7 +25,7 @@ public class AdTests
                 Assert.Contains("dialog: RewardVideoCoinDlg", show);
                 paid += int.Parse(Regex.Match(show, @"RewardNum: \+(\d+)").Groups[1].Value);
             }
-            Assert.DoesNotContain("dialog: RewardVideoDlg", shows.Last());
+            Assert.DoesNotContain("RewardVideo: Free coins", shows.Last());
             Assert.Equal(300 + paid, game.Save.Coin);
             Assert.Equal(GameConfig.RewardVideoLimit, game.Save.RewardVideoWatchCount);
         }
@@ -37,7 +38,7 @@ public class AdTests
         {
             string[] home = { "wait 5", "tap MainSceneUIManager.PlayBtnClicked", "wait 3", "tap GameSceneUIManager.BtnSettingClicked", "tap GameSettingDlg.BtnHomeClicked", "wait 3" };
             string output = game.Play(home);
-            Assert.Contains("request admob banner", output);
+            Assert.Contains("Admob: banner shown", output);
             Assert.Matches("(Admob|AudienceNetwork): interstitial shown", output);
 
             UserDataStruct save = game.Save;

@@ -67,6 +67,26 @@ public class ShopTests
 [Collection("InProcess")]
 public class ShopRuleTests
 {
+    private readonly InProcessGame game;
+
+    public ShopRuleTests(InProcessGame game)
+    {
+        this.game = game;
+    }
+
+    // A level won starts the sale (and holds back its interstitial for it) only past StartLevels[SuperSaleStartLevel].
+    [Fact]
+    public void LevelWinStartsTheSaleOnlyPastItsStartLevel()
+    {
+        int start = GameConfig.StartLevels[GameConfig.SuperSaleStartLevel];
+        foreach (int level in new[] { start, start + 1 })
+        {
+            game.PlayLevel(InProcessGame.At(level, 3));
+            GameLogic.Instance.DisplayInterstitialAd();
+            Assert.Equal(level > start, SuperSaleManager.IsShowSuperSale());
+        }
+    }
+
     [Fact]
     public void PaidPurchasesAddCoinsRemoveAdsAndEndTheSale()
     {

@@ -1,7 +1,8 @@
 // Stand-in for the Google Mobile Ads Unity plugin (GoogleMobileAds.Api, the older API with RewardBasedVideoAd).
 // A plain stand-in written from the callers in src (AdmobManager), not recalled from the plugin's source:
-// ads load at once (LoadAd raises OnAdLoaded before it returns), and Show prints what was shown and raises
-// the opening / rewarded / closed events in that order. Nothing ever fails to load.
+// ads load at once (LoadAd raises OnAdLoaded before it returns), a loaded banner shows itself until it is
+// hidden, and Show prints what was shown and raises the opening / rewarded / closed events in that order.
+// Nothing ever fails to load.
 using System;
 using UnityEngine;
 
@@ -50,6 +51,7 @@ namespace GoogleMobileAds.Api
 
         public void LoadAd(AdRequest request)
         {
+            Show();
             OnAdLoaded?.Invoke(this, EventArgs.Empty);
         }
 

@@ -30,6 +30,7 @@ namespace ElbeLor.Pelnoro.Core.UI
         {
             AudioManager.Instance.PlayAudioEffect("button_click");
             ElbeLorAdManager.Instance.ShowRewardVideo();
+            GameSceneUIManager.Instance.ShowRewardVideoBtn();
             Hide();
         }
 
