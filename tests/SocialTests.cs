@@ -68,17 +68,26 @@ public class SocialTests
         }
     }
 
+    // The menu's badge follows the inbox, and a collected gift stays collected on later starts.
     [Fact]
     public void CollectingAGiftPaysItAndLeavesTheOther()
     {
         using (ServerProcess server = Server())
         using (GameProcess game = Device(server, Menu("100")))
         {
-            string[] inbox = GameProcess.LastShow(game.Play("wait 5", "tap MainSceneUIManager.BtnFacebookClicked", "wait 1",
-                "tap MainSceneUIManager.BtnInboxClicked", "wait 1", "press r1/Collect", "wait 2", "show"));
+            string output = game.Play("wait 5", "tap MainSceneUIManager.BtnFacebookClicked", "wait 1",
+                "tap MainSceneUIManager.BtnInboxClicked", "wait 1", "press r1/Collect", "wait 2", "show", "press r2/Collect", "wait 2", "show");
+            string[] inbox = GameProcess.LastShow(output.Substring(0, output.IndexOf("> press r2")));
             Assert.Equal(new[] { "Name: Bob" }, inbox.Where(l => l.StartsWith("Name:")));
             Assert.Contains("coin: 220", inbox);
-            Assert.Equal(220, game.Save.Coin);
+            Assert.Contains("MessageNum: 1", inbox);
+            Assert.DoesNotContain(GameProcess.LastShow(output), l => l.StartsWith("MessageNum"));
+            Assert.Equal(240, game.Save.Coin);
+
+            string[] restarted = GameProcess.LastShow(game.Play("wait 5", "tap MainSceneUIManager.BtnInboxClicked", "wait 1", "show"));
+            Assert.Contains("NoMessage: No gifts yet", restarted);
+            Assert.DoesNotContain(restarted, l => l.StartsWith("MessageNum"));
+            Assert.Equal(240, game.Save.Coin);
         }
     }
 

@@ -8,7 +8,8 @@
 //     "apprequests":       [ { "id": "req1", "from": "101" } ] }
 // (apprequests: the pending gift requests, "from" a friend's id). Without a file, login fails. Graph
 // paths me, me/friends, me/invitable_friends and me/apprequests are answered in the Graph's shape
-// ({"data": [...]}, pictures as {"data": {"url": ...}}); DELETE of a request id removes it for this run.
+// ({"data": [...]}, pictures as {"data": {"url": ...}}); DELETE of a request id removes it from the
+// account file, as the server keeps it.
 // App requests and shares always succeed and are printed. The login is kept on the device (a file in
 // Application.persistentDataPath), so a later start is still logged in until LogOut.
 using System;
@@ -125,8 +126,13 @@ namespace Facebook.Unity
             if (method == HttpMethod.DELETE)
             {
                 JToken request = List("apprequests").FirstOrDefault(r => (string)r["id"] == path);
-                request?.Remove();
-                return request == null ? null : new JObject { ["success"] = true };
+                if (request == null)
+                {
+                    return null;
+                }
+                request.Remove();
+                File.WriteAllText(AccountFile, account.ToString());
+                return new JObject { ["success"] = true };
             }
             switch (path)
             {

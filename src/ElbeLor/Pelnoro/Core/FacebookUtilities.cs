@@ -106,6 +106,12 @@ namespace ElbeLor.Pelnoro.Core
                 UpdateRank();
             });
             FB.API(Constants.GetInvitableFriendsAddress, HttpMethod.GET, result => invitableFriendsData = People(result));
+            LoadRequests();
+        }
+
+        // The pending gift requests, by sender, and the main menu's inbox badge.
+        private void LoadRequests()
+        {
             FB.API("me/apprequests", HttpMethod.GET, result =>
             {
                 messages.Clear();
@@ -238,6 +244,7 @@ namespace ElbeLor.Pelnoro.Core
                     UserData.Instance.GetService().Coin += GameConfig.Prices[GameConfig.SendGiftReward];
                     UserData.Instance.Save();
                     EventManager.Instance.TriggerEvent(Constants.UserDataChanged);
+                    LoadRequests();
                 }
             });
         }
