@@ -24,9 +24,9 @@ namespace Player
                     // ChapterGenerator names the item and its BtnEnter after the level; the label is
                     // named "Text" so that `show` prints it under that name, the one `press` takes.
                     GameObject level = Make(widget);
-                    Make("Text", level.transform).AddComponent<Text>();
+                    Label("Text", level.transform);
                     // Solved (a tick) and the lock are marked in words, for `show`.
-                    Make(widget == "SelectLevel" ? "Solved" : "Lock", level.transform).AddComponent<Text>().text = widget == "SelectLevel" ? "solved" : "locked";
+                    Label(widget == "SelectLevel" ? "Solved" : "Lock", level.transform, widget == "SelectLevel" ? "solved" : "locked");
                     Make("BtnEnter", level.transform).AddComponent<Image>().gameObject.AddComponent<Button>();
                     level.AddComponent<Image>();
                     level.AddComponent<Button>();
@@ -37,7 +37,7 @@ namespace Player
             {
                 GameObject tutorial = Make("TutorialChapter");
                 Make("Hand", tutorial.transform).AddComponent<Image>();
-                Make("Text", tutorial.transform).AddComponent<Text>().text = "Tap the new level to play on!";
+                Label("Text", tutorial.transform, "Tap the new level to play on!");
                 return tutorial;
             });
             Engine.RegisterPrefab("Prefabs/UI/ChapterSceneUI", BuildChapterSceneUI);
@@ -64,18 +64,18 @@ namespace Player
             chapter.AddComponent<StretchItem>();
             foreach (string text in new[] { "Text", "ThemeText", "LetterMaxText" })
             {
-                Make(text, chapter.transform).AddComponent<Text>();
+                Label(text, chapter.transform);
             }
             if (kind == "Disabled")
             {
-                Make("ProgressText", chapter.transform).AddComponent<Text>();
-                Make("Lock", chapter.transform).AddComponent<Text>().text = "locked";
+                Label("ProgressText", chapter.transform);
+                Label("Lock", chapter.transform, "locked");
                 return chapter;
             }
             GameObject badge = Make("Badge", chapter.transform);
             badge.AddComponent<Image>();
             // The current chapter's badge holds its progress; a cleared one says so.
-            Make(kind == "Current" ? "ProgressText" : "Text", badge.transform).AddComponent<Text>().text = kind == "Current" ? "" : "Cleared";
+            Label(kind == "Current" ? "ProgressText" : "Text", badge.transform, kind == "Current" ? "" : "Cleared");
             Make("LevelContainer", chapter.transform);
             return chapter;
         }
@@ -85,9 +85,9 @@ namespace Player
             ChapterSceneUIManager ui = Make("ChapterSceneUI").AddComponent<ChapterSceneUIManager>();
             ui.gameObject.AddComponent<Canvas>();
             ui.titleBg = Make("TitleBg", ui.transform);
-            ui.currentChapterLabel = Make("ChapterLabel", ui.titleBg.transform).AddComponent<Text>();
+            ui.currentChapterLabel = Label("ChapterLabel", ui.titleBg.transform);
             ui.currentLevel = Make("CurrentLevel", ui.titleBg.transform);
-            ui.currentProgressLabel = Make("LevelLabel", ui.currentLevel.transform).AddComponent<Text>();
+            ui.currentProgressLabel = Label("LevelLabel", ui.currentLevel.transform);
             ui.Buttons = new[]
             {
                 Button("Home", ui.transform, ui.HomeBtnClicked, "Home").gameObject,

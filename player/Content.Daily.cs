@@ -21,7 +21,7 @@ namespace Player
             Engine.RegisterPrefab("Prefabs/UI/Widgets/DailyBonusItem", () =>
             {
                 GameObject item = Make("DailyBonusItem");
-                Label("FinishedLabel", item.transform, "Claimed").SetActive(false);
+                Label("FinishedLabel", item.transform, "Claimed").gameObject.SetActive(false);
                 return item;
             });
             Engine.RegisterPrefab("Prefabs/UI/Widgets/DailyBonusDisableItem", () =>
@@ -49,8 +49,8 @@ namespace Player
             {
                 TutorialDailyGame tutorial = Make("TutorialDailyGame").AddComponent<TutorialDailyGame>();
                 tutorial.info1 = Make("info1", tutorial.transform);
-                tutorial.infoText = Label("infoText", tutorial.info1.transform, "").GetComponent<Text>();
-                tutorial.info2 = Label("info2", tutorial.transform, "Each butterfly is a star: stars win coins in the daily scene.");
+                tutorial.infoText = Label("infoText", tutorial.info1.transform);
+                tutorial.info2 = Label("info2", tutorial.transform, "Each butterfly is a star: stars win coins in the daily scene.").gameObject;
                 Button("GotIt", tutorial.info2.transform, tutorial.FinishTutorial, "Got it");
                 tutorial.info2.SetActive(false);
                 return tutorial.gameObject;
@@ -67,19 +67,12 @@ namespace Player
         private static GameObject BuildDailySceneUI()
         {
             DailySceneUIManager ui = Make("DailySceneUI").AddComponent<DailySceneUIManager>();
-            ui.daysLabel = Label("Days", ui.transform, "").GetComponent<Text>();
-            ui.starLabel = Label("Stars", ui.transform, "").GetComponent<Text>();
+            ui.daysLabel = Label("Days", ui.transform);
+            ui.starLabel = Label("Stars", ui.transform);
             ui.btnPlay = Button("Play", ui.transform, ui.BtnPlayClicked, "Play today's challenge").gameObject;
-            ui.todayDone = Label("TodayDone", ui.transform, "Today's challenge is done");
+            ui.todayDone = Label("TodayDone", ui.transform, "Today's challenge is done").gameObject;
             Button("Home", ui.transform, ui.BtnHomeClicked, "Home");
             return ui.gameObject;
-        }
-
-        private static GameObject Label(string name, Transform parent, string text)
-        {
-            GameObject go = Make(name, parent);
-            go.AddComponent<Text>().text = text;
-            return go;
         }
     }
 }

@@ -78,7 +78,7 @@ namespace Player
             Engine.RegisterPrefab("Prefabs/UI/Dialogs/RateRewardDlg", () =>
             {
                 RateRewardDlg dlg = Dlg<RateRewardDlg>("Thank you!");
-                dlg.rewardText = Make("rewardText", dlg.transform).AddComponent<Text>();
+                dlg.rewardText = Label("rewardText", dlg.transform);
                 dlg.rewardText.text = "+50";
                 dlg.btnClaim = Button("Claim", dlg.transform, dlg.BtnClaimClicked, "Claim").gameObject;
                 return dlg.gameObject;
@@ -95,7 +95,7 @@ namespace Player
         private static T Dlg<T>(string title) where T : Dialog
         {
             T dlg = Make(typeof(T).Name).AddComponent<T>();
-            Make("Title", dlg.transform).AddComponent<Text>().text = title;
+            Label("Title", dlg.transform, title);
             return dlg;
         }
 
@@ -107,9 +107,9 @@ namespace Player
             List<GameObject> selectors = new List<GameObject>();
             for (int i = 0; i < pages.Length; i++)
             {
-                Make("Page" + (i + 1), view.transform).AddComponent<Text>().text = pages[i];
+                Label("Page" + (i + 1), view.transform, pages[i]);
                 GameObject selector = Make("Selector" + (i + 1), dlg.transform);
-                Make("Active", selector.transform).AddComponent<Text>().text = (i + 1) + "/" + pages.Length;
+                Label("Active", selector.transform, (i + 1) + "/" + pages.Length);
                 selectors.Add(selector);
             }
             typeof(T).GetField("selectors").SetValue(dlg, selectors);

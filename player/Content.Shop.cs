@@ -19,7 +19,7 @@ namespace Player
             Engine.RegisterPrefab("Prefabs/UI/Dialogs/RewardVideoDlg", () =>
             {
                 RewardVideoDlg dlg = Make("RewardVideoDlg").AddComponent<RewardVideoDlg>();
-                ShopText("Info", dlg.transform, "Watch a video for free coins");
+                Label("Info", dlg.transform, "Watch a video for free coins");
                 Button("OK", dlg.transform, dlg.BtnOkClicked, "Watch");
                 Button("Close", dlg.transform, dlg.BtnCloseClicked, "Close");
                 return dlg.gameObject;
@@ -27,7 +27,7 @@ namespace Player
             Engine.RegisterPrefab("Prefabs/UI/Dialogs/RewardVideoCoinDlg", () =>
             {
                 RewardVideoCoinDlg dlg = Make("RewardVideoCoinDlg").AddComponent<RewardVideoCoinDlg>();
-                dlg.rewardNum = ShopText("RewardNum", dlg.transform);
+                dlg.rewardNum = Label("RewardNum", dlg.transform);
                 Button("OK", dlg.transform, dlg.BtnOkClicked, "OK");
                 return dlg.gameObject;
             });
@@ -35,14 +35,14 @@ namespace Player
             {
                 MaskDlg mask = Make("MaskDlg").AddComponent<MaskDlg>();
                 mask.image = Make("Spinner", mask.transform).AddComponent<Image>();
-                ShopText("Text", mask.transform, "Please wait");
+                Label("Text", mask.transform, "Please wait");
                 return mask.gameObject;
             });
             Engine.RegisterPrefab("Prefabs/UI/Dialogs/InfoDlg", () =>
             {
                 InfoDlg dlg = Make("InfoDlg").AddComponent<InfoDlg>();
-                dlg.titleText = ShopText("Title", dlg.transform);
-                dlg.infoText = ShopText("Info", dlg.transform);
+                dlg.titleText = Label("Title", dlg.transform);
+                dlg.infoText = Label("Info", dlg.transform);
                 dlg.btnText = ShopLabel(Button("OK", dlg.transform, dlg.Close, "OK"));
                 return dlg.gameObject;
             });
@@ -51,7 +51,7 @@ namespace Player
         private static GameObject BuildShopDlg()
         {
             ShopDlg dlg = Make("ShopDlg").AddComponent<ShopDlg>();
-            ShopText("Title", dlg.transform, "Shop");
+            Label("Title", dlg.transform, "Shop");
             dlg.itemGroup = Make("Items", dlg.transform).AddComponent<VerticalLayoutGroup>();
             int packs = ShopConfig.CoinNum.Length;
             dlg.coinNumTexts = new Text[packs];
@@ -59,12 +59,12 @@ namespace Player
             for (int i = 0; i < packs; i++)
             {
                 int index = i;
-                dlg.coinNumTexts[i] = ShopText("Coins" + i, dlg.itemGroup.transform);
+                dlg.coinNumTexts[i] = Label("Coins" + i, dlg.itemGroup.transform);
                 dlg.coinPriceTexts[i] = ShopLabel(Button("Buy" + i, dlg.itemGroup.transform, () => dlg.BtnBuyClicked(index), "-"));
             }
             dlg.noAdItem = Button("NoAds", dlg.itemGroup.transform, () => dlg.BtnBuyClicked(5), "Remove ads $1.99").gameObject;
             dlg.superSaleItem = Make("SuperSale", dlg.itemGroup.transform);
-            dlg.superSaleText = ShopText("SaleCoins", dlg.superSaleItem.transform);
+            dlg.superSaleText = Label("SaleCoins", dlg.superSaleItem.transform);
             dlg.superSalePrice = ShopLabel(Button("BuySale", dlg.superSaleItem.transform, dlg.BtnSuperSaleClicke, "-"));
             Button("Close", dlg.transform, dlg.CloseShopDlg, "Close");
             return dlg.gameObject;
@@ -73,22 +73,15 @@ namespace Player
         private static GameObject BuildSuperSaleDlg()
         {
             SuperSaleDlg dlg = Make("SuperSaleDlg").AddComponent<SuperSaleDlg>();
-            ShopText("Title", dlg.transform, "Super Sale");
+            Label("Title", dlg.transform, "Super Sale");
             dlg.banner = Make("Banner", dlg.transform);
-            dlg.discountText = ShopText("Discount", dlg.banner.transform);
-            dlg.newBieInfo = ShopText("NewPlayer", dlg.transform, "For new players only");
-            dlg.coinText = ShopText("Coins", dlg.transform);
-            dlg.remainTm = ShopText("RemainTime", dlg.transform);
+            dlg.discountText = Label("Discount", dlg.banner.transform);
+            dlg.newBieInfo = Label("NewPlayer", dlg.transform, "For new players only");
+            dlg.coinText = Label("Coins", dlg.transform);
+            dlg.remainTm = Label("RemainTime", dlg.transform);
             dlg.priceText = ShopLabel(Button("Buy", dlg.transform, dlg.BtnBuyClicked, "-"));
             Button("Close", dlg.transform, dlg.BtnCloseClicked, "Close");
             return dlg.gameObject;
-        }
-
-        private static Text ShopText(string name, Transform parent, string text = "")
-        {
-            Text label = Make(name, parent).AddComponent<Text>();
-            label.text = text;
-            return label;
         }
 
         private static Text ShopLabel(Button button)

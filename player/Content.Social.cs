@@ -22,20 +22,20 @@ namespace Player
             });
             SocialRow("FriendDataItem", row =>
             {
-                SocialLabel("RankImg", row).gameObject.SetActive(false);
-                SocialLabel("RankText", row).gameObject.SetActive(false);
-                SocialLabel("Level", row);
+                Label("RankImg", row).gameObject.SetActive(false);
+                Label("RankText", row).gameObject.SetActive(false);
+                Label("Level", row);
                 Button("SendGift", row, () => { }, "Send");
             });
 
             SocialDialog<InboxDlg>("Inbox", d =>
             {
                 d.slideArea = Make("SlideArea", d.transform);
-                d.noMsgInfo = SocialLabel("NoMessage", d.transform, "No gifts yet").gameObject;
+                d.noMsgInfo = Label("NoMessage", d.transform, "No gifts yet").gameObject;
                 d.collectAll = Button("CollectAll", d.transform, d.BtnCollectAllClicked, "Collect all").gameObject;
                 Button("Close", d.transform, d.BtnCloseClicked);
             });
-            SocialRow("InboxItem", row => SocialLabel("Reward", Button("Collect", row, () => { }).transform));
+            SocialRow("InboxItem", row => Label("Reward", Button("Collect", row, () => { }).transform));
 
             SocialDialog<InviteFriendsDlg>("Invite friends", d =>
             {
@@ -43,7 +43,7 @@ namespace Player
                 d.selectAll.onValueChanged.AddListener(on => d.ToggleAll());
                 d.Scroll = Make("Scroll", d.transform);
                 d.slideArea = Make("SlideArea", d.Scroll.transform);
-                d.InfoText = SocialLabel("InfoText", d.transform, "No friends to invite").gameObject;
+                d.InfoText = Label("InfoText", d.transform, "No friends to invite").gameObject;
                 d.BtnSend = Button("Send", d.transform, d.BtnSendInvitationClicked, "Send").gameObject;
                 Button("Close", d.transform, d.Close);
             });
@@ -52,7 +52,7 @@ namespace Player
             SocialDialog<LoginNoticeDlg>("Log in to keep your progress safe and play with friends", d =>
             {
                 d.firstTimeLoginBonus = Make("FirstTimeLoginBonus", d.transform).AddComponent<Image>();
-                d.loginBonusText = SocialLabel("LoginBonus", d.firstTimeLoginBonus.transform);
+                d.loginBonusText = Label("LoginBonus", d.firstTimeLoginBonus.transform);
                 d.buttonConfirm = Button("Confirm", d.transform, d.BtnConfirm, "OK");
                 d.buttonClose = Button("Close", d.transform, d.Close);
             });
@@ -64,17 +64,17 @@ namespace Player
             SocialDialog<RecoverDlg>("Which progress do you keep?", d =>
             {
                 Transform cloud = Button("Cloud", d.transform, d.SelectCloud, "Cloud").transform;
-                d.cloudLevelText = SocialLabel("CloudLevel", cloud);
-                d.cloudCoinText = SocialLabel("CloudCoins", cloud);
+                d.cloudLevelText = Label("CloudLevel", cloud);
+                d.cloudCoinText = Label("CloudCoins", cloud);
                 Transform local = Button("Local", d.transform, d.SelectLocal, "This device").transform;
-                d.localLevelText = SocialLabel("LocalLevel", local);
-                d.localCoinText = SocialLabel("LocalCoins", local);
+                d.localLevelText = Label("LocalLevel", local);
+                d.localCoinText = Label("LocalCoins", local);
             });
             SocialDialog<ForceRecoverDlg>("Your progress is in the cloud", d =>
             {
                 Transform cloud = Button("Cloud", d.transform, d.SelectCloud, "Restore").transform;
-                d.cloudLevelText = SocialLabel("CloudLevel", cloud);
-                d.cloudCoinText = SocialLabel("CloudCoins", cloud);
+                d.cloudLevelText = Label("CloudLevel", cloud);
+                d.cloudCoinText = Label("CloudCoins", cloud);
             });
         }
 
@@ -83,7 +83,7 @@ namespace Player
             Engine.RegisterPrefab("Prefabs/UI/Dialogs/" + typeof(T).Name, () =>
             {
                 T dialog = Make(typeof(T).Name).AddComponent<T>();
-                SocialLabel("Title", dialog.transform, title);
+                Label("Title", dialog.transform, title);
                 fill(dialog);
                 return dialog.gameObject;
             });
@@ -97,17 +97,10 @@ namespace Player
                 GameObject row = Make(name);
                 row.AddComponent<Image>();
                 Make("ProfilePicture", row.transform).AddComponent<Image>();
-                SocialLabel("Name", row.transform);
+                Label("Name", row.transform);
                 fill(row.transform);
                 return row;
             });
-        }
-
-        private static Text SocialLabel(string name, Transform parent, string text = "")
-        {
-            Text label = Make(name, parent).AddComponent<Text>();
-            label.text = text;
-            return label;
         }
 
         // A toggle that starts on (on the parent itself when name is null).
@@ -118,7 +111,7 @@ namespace Player
             toggle.isOn = true;
             if (label != null)
             {
-                SocialLabel("Text", go.transform, label);
+                Label("Text", go.transform, label);
             }
             return toggle;
         }

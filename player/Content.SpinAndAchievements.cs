@@ -20,8 +20,8 @@ namespace Player
                 spin.button = Button("Spin", spin.transform, spin.BtnClicked, "Spin").gameObject;
                 spin.close = Button("Close", spin.transform, spin.CloseBtnClicked).gameObject;
                 spin.bgLight = Make("bgLight", spin.transform);
-                spin.congrats = Caption("congrats", spin.transform, "Congratulations!").gameObject;
-                spin.info = Caption("info", spin.transform, "").gameObject;
+                spin.congrats = Label("congrats", spin.transform, "Congratulations!").gameObject;
+                spin.info = Label("info", spin.transform).gameObject;
                 spin.bgLight.SetActive(false);
                 spin.congrats.SetActive(false);
                 spin.info.SetActive(false);
@@ -33,9 +33,9 @@ namespace Player
                 item.AddComponent<Image>();
                 // The first child is the slot's frame, hidden on the winner.
                 Make("Frame", item.transform).AddComponent<Image>();
-                Caption("CoinRewardNum", item.transform, "");
-                Caption("DiscountNum", item.transform, "");
-                Caption("HintRewardTime", item.transform, "1 hour");
+                Label("CoinRewardNum", item.transform);
+                Label("DiscountNum", item.transform);
+                Label("HintRewardTime", item.transform, "1 hour");
                 return item;
             });
 
@@ -51,7 +51,7 @@ namespace Player
             Engine.RegisterPrefab("Prefabs/UI/Dialogs/WelcomeBackDlg", () =>
             {
                 WelcomeBackDlg welcome = Make("WelcomeBackDlg").AddComponent<WelcomeBackDlg>();
-                Caption("Title", welcome.transform, "Welcome back!");
+                Label("Title", welcome.transform, "Welcome back!");
                 welcome.btnOk = Button("Ok", welcome.transform, welcome.BtnOkClicked, "Collect").gameObject;
                 welcome.btnClose = Button("Close", welcome.transform, welcome.Close).gameObject;
                 return welcome.gameObject;
@@ -59,7 +59,7 @@ namespace Player
             Engine.RegisterPrefab("Prefabs/UI/Dialogs/UpdateDlg", () =>
             {
                 UpdateDlg update = Make("UpdateDlg").AddComponent<UpdateDlg>();
-                Caption("Title", update.transform, "A new version is ready");
+                Label("Title", update.transform, "A new version is ready");
                 Button("Update", update.transform, update.BtnUpdateClicked, "Update");
                 update.closeBtn = Button("Later", update.transform, update.BtnCancelClicked, "Later").gameObject;
                 return update.gameObject;
@@ -67,18 +67,11 @@ namespace Player
             Engine.RegisterPrefab("Prefabs/UI/Dialogs/RewardUpdateDlg", () =>
             {
                 RewardUpdateDlg reward = Make("RewardUpdateDlg").AddComponent<RewardUpdateDlg>();
-                Caption("Title", reward.transform, "Thanks for updating!");
+                Label("Title", reward.transform, "Thanks for updating!");
                 reward.btnOk = Button("Ok", reward.transform, reward.BtnOkClicked, "Collect").gameObject;
                 reward.btnClose = Button("Close", reward.transform, reward.Close).gameObject;
                 return reward.gameObject;
             });
-        }
-
-        private static Text Caption(string name, Transform parent, string text)
-        {
-            Text label = Make(name, parent).AddComponent<Text>();
-            label.text = text;
-            return label;
         }
     }
 }

@@ -69,7 +69,7 @@ namespace Player
         private static GameObject TutorialStep(string name, Transform parent, string text, string label, UnityAction onClick, bool active)
         {
             GameObject step = Make(name, parent);
-            Make("Info", step.transform).AddComponent<Text>().text = text;
+            Label("Info", step.transform, text);
             if (onClick != null)
             {
                 Button(onClick.Method.Name.Replace("Clicked", string.Empty), step.transform, onClick, label);

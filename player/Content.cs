@@ -105,7 +105,7 @@ namespace Player
             {
                 GameWinDlg dlg = Make("GameWinDlg").AddComponent<GameWinDlg>();
                 dlg.Title = Make("Title", dlg.transform);
-                Make("Text", dlg.Title.transform).AddComponent<Text>().text = "Well done!";
+                Label("Text", dlg.Title.transform, "Well done!");
                 dlg.Buttons = Make("Buttons", dlg.transform);
                 dlg.BtnNext = Button("Next", dlg.Buttons.transform, dlg.BtnNextClicked, "Next").gameObject;
                 dlg.BtnShare = Button("Share", dlg.Buttons.transform, dlg.BtnShareClicked, "Share").gameObject;
@@ -114,7 +114,7 @@ namespace Player
             Engine.RegisterPrefab("Prefabs/UI/Dialogs/MoreComingDlg", () =>
             {
                 MoreComingDlg dlg = Make("MoreComingDlg").AddComponent<MoreComingDlg>();
-                Make("Text", dlg.transform).AddComponent<Text>().text = "You have played every level. More are coming soon!";
+                Label("Text", dlg.transform, "You have played every level. More are coming soon!");
                 Button("OK", dlg.transform, dlg.BtnOkClicked, "OK");
                 return dlg.gameObject;
             });
@@ -122,7 +122,7 @@ namespace Player
             {
                 GameObject letter = Make("PanLetter");
                 letter.AddComponent<Image>();
-                Make("Letter", letter.transform).AddComponent<Text>();
+                Label("Letter", letter.transform);
                 return letter;
             });
             Engine.RegisterPrefab("Prefabs/Game/Word", () =>
@@ -159,13 +159,13 @@ namespace Player
             Button("Setting", ui.BottomButtons.transform, ui.BtnSettingClicked, "Settings");
             Button("Shop", ui.BottomButtons.transform, ui.BtnShopClicked, "Shop");
             ui.BtnAchievement = Button("Achievement", ui.BottomButtons.transform, ui.BtnAchievementClicked, "Achievements").gameObject;
-            Make("Text", Make("RedPoint", ui.BtnAchievement.transform).transform).AddComponent<Text>().text = "!";
+            Label("Text", Make("RedPoint", ui.BtnAchievement.transform).transform, "!");
             ui.BtnFacebook = Button("Facebook", ui.BottomButtons.transform, ui.BtnFacebookClicked, "Facebook").gameObject;
             ui.BtnFriend = Button("Friends", ui.BottomButtons.transform, ui.BtnFriendsClicked, "Friends").gameObject;
             ui.BtnInbox = Button("Inbox", ui.BottomButtons.transform, ui.BtnInboxClicked, "Inbox").gameObject;
             ui.spin = Button("Spin", ui.BottomButtons.transform, ui.BtnSpinClicked, "Spin");
             ui.BtnSuperSale = Button("SuperSale", ui.transform, ui.BtnSuperSaleClicked, "Sale").gameObject;
-            ui.remainTm = Make("remainTm", ui.BtnSuperSale.transform).AddComponent<Text>();
+            ui.remainTm = Label("remainTm", ui.BtnSuperSale.transform);
             return ui.gameObject;
         }
 
@@ -174,7 +174,7 @@ namespace Player
             GameSceneUIManager ui = Make("GameSceneUI").AddComponent<GameSceneUIManager>();
             ui.buttons = Make("Buttons", ui.transform);
             Button hint = Button("Hint", ui.buttons.transform, ui.BtnHintClicked);
-            ui.hintPriceText = Make("HintPrice", hint.transform).AddComponent<Text>();
+            ui.hintPriceText = Label("HintPrice", hint.transform);
             Button("Shuffle", ui.buttons.transform, ui.BtnShuffleClicked, "Shuffle");
             Button("Setting", ui.buttons.transform, ui.BtnSettingClicked, "Settings");
             ui.prizeBtn = Button("Prize", ui.buttons.transform, ui.BtnPrizeClicked, "Prize").gameObject;
@@ -193,6 +193,14 @@ namespace Player
             return go;
         }
 
+        // A text of the prefabs, under its own object.
+        private static Text Label(string name, Transform parent, string text = "")
+        {
+            Text label = Make(name, parent).AddComponent<Text>();
+            label.text = text;
+            return label;
+        }
+
         // A button as the prefabs bind it: an Image to tap, the handler on its click and its label.
         public static Button Button(string name, Transform parent, UnityAction onClick, string label = null)
         {
@@ -202,7 +210,7 @@ namespace Player
             button.onClick.AddListener(onClick);
             if (label != null)
             {
-                Make("Text", go.transform).AddComponent<Text>().text = label;
+                Label("Text", go.transform, label);
             }
             return button;
         }

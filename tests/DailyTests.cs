@@ -44,12 +44,14 @@ public class DailyTests
             string[] answers = Answers();
             // The tutorial takes only the butterfly's word, each a star; after its Got it, every word is taken.
             string[] swipes = answers.Select(a => "swipe " + a).ToArray();
-            string output = game.Play(new[] { "wait 5", "press DailyChallenge", "wait 3", "show" }.Concat(swipes).Concat(new[] { "wait 2", "show", "press GotIt" })
+            string output = game.Play(new[] { "wait 5", "press DailyChallenge", "wait 3", "show" }.Concat(swipes).Concat(new[] { "wait 2", "show", "press GotIt", "press Hint" })
                 .Concat(swipes).Concat(new[] { "wait 4", "show", "tap DailyWinDlg.BtnContinueClicked", "wait 4", "press Home", "wait 3", "press DailyChallenge", "wait 3", "show", "quit" }).ToArray());
 
             string[] first = GameProcess.LastShow(output.Substring(0, output.IndexOf("> press GotIt")));
             string butterfly = Regex.Match(output, "Play the word <color=#0086eeff>(\\w+)</color>").Groups[1].Value;
             Assert.Contains(Row(butterfly), first);
+            // The butterfly has moved on to a word not yet found.
+            Assert.Contains(Rows(first), r => r.EndsWith(" (butterfly)") && r.Contains('_'));
             Assert.Contains("dailyProgressBar: " + Rows(first).Count(r => !r.Contains('_')), first);
             string[] butterflies = Regex.Matches(output, "Butterfly on (\\w+)").Select(m => m.Groups[1].Value).ToArray();
             Assert.NotEqual(butterfly, butterflies[1]);
@@ -61,7 +63,8 @@ public class DailyTests
             Assert.DoesNotContain(scene, l => l.StartsWith("Play:"));
 
             UserDataStruct save = game.Save;
-            // Every butterfly set down is collected, the last on the last word found.
+            // Every butterfly set down is collected, the last on the last word found; a word
+            // without the butterfly gives no star, and the hint, which reveals nothing here, costs nothing.
             Assert.Equal(butterflies.Length, save.BeanNum);
             Assert.Contains("Stars: " + save.BeanNum, scene);
             Assert.Equal(200 + 25, save.Coin);
@@ -101,29 +104,6 @@ public class DailyTests
 
             string output = game.Play("wait 5", "press DailyChallenge", "wait 3", "show");
             Assert.Equal(answers.Select(a => Row(a == answers[0] ? a : new string('_', a.Length)) + (a == butterfly ? " (butterfly)" : "")), Rows(GameProcess.LastShow(output)));
-        }
-    }
-
-    [Fact]
-    public void TierClaimedWithItsStarsOnly()
-    {
-        using (GameProcess game = new GameProcess())
-        {
-            UserDataStruct save = Daily();
-            save.IfFirstDailyGameCompleted = true;
-            save.IfDailyUITutorialCompleted = true;
-            save.BeanNum = 4;
-            game.Save = save;
-            Assert.Contains("press refused: Claim", game.Play("wait 5", "press DailyChallenge", "wait 3", "press Claim", "quit"));
-
-            save.BeanNum = 7;
-            game.Save = save;
-            string[] show = GameProcess.LastShow(game.Play("wait 5", "press DailyChallenge", "wait 3", "press Claim", "wait 3", "show", "quit"));
-            Assert.Contains("FinishedLabel: Claimed", show);
-            Assert.Contains("Stars: 2", show);
-            Assert.Equal(200 + 30, game.Save.Coin);
-            Assert.Equal(2, game.Save.BeanNum);
-            Assert.True(game.Save.DailyBonusClaimed[0]);
         }
     }
 
@@ -174,7 +154,10 @@ public class DailyRuleTests
         Assert.Equal(new[] { true, false, false, false }, claims.Select(i => Engine.Press(i.gameObject)));
 
         Engine.Run(3);
-        Assert.Equal(7, UserData.Instance.GetService().BeanNum);
+        Assert.Equal(7, data.BeanNum);
+        Assert.Equal(200 + 30, data.Coin);
+        Assert.True(data.DailyBonusClaimed[0]);
+        Assert.Equal(new[] { "Claimed" }, Tiers("FinishedLabel").Where(t => t.gameObject.activeInHierarchy).Select(t => t.text));
         Assert.Equal(new[] { "5/5", "7/10", "0/15", "0/20" }, Tiers("ProgressText").Select(t => t.text));
         data.BeanNum = 20;
         SceneManager.LoadScene("DailyScene");
@@ -196,35 +179,5 @@ public class DailyRuleTests
         Assert.Equal(DateTime.Today.ToString("yyyyMMdd"), name);
         Assert.NotNull(LevelManager.Instance.ReadDailyData(name));
         Assert.Null(LevelManager.Instance.ReadDailyData("20261130"));
-    }
-
-    // Only the butterfly's word gives a star; the butterfly then moves to a word not yet found. A
-    // hint reveals nothing in the daily game, so it takes no coins.
-    [Fact]
-    public void ButterflyWordGivesAStarAndTheButterflyMovesOn()
-    {
-        UserDataStruct data = DailyTests.Daily();
-        data.IfDailyTutorialCompleted = true;
-        UserData.Instance.SetUserData(data);
-        GlobalVariables.GameType = Constants.DailyChallenge;
-        SceneManager.LoadScene("GameScene");
-        Engine.Run(2);
-        GameSceneUIManager.Instance.BtnHintClicked();
-        Assert.Equal(200, data.Coin);
-        WordRegion region = WordRegion.Instance;
-        string butterfly = region.currButterflyWord;
-        string other = LevelManager.Instance.ReadDailyData(Functions.Instance.GetChallengeLevelFileName()).Answers.First(a => a != butterfly);
-
-        region.CheckAnswer(other);
-        Assert.Equal(butterfly, region.currButterflyWord);
-        Assert.Equal(0, region.beanNum);
-
-        region.CheckAnswer(butterfly);
-        Assert.Equal(1, region.beanNum);
-        Assert.DoesNotContain(region.currButterflyWord, data.DailyFilledWords);
-        Assert.Equal(region.currButterflyWord, data.CurrentButterflyWord);
-        Engine.Run(2);
-        Assert.Equal(1, data.ButterflyNum);
-        Assert.Equal("1", GameSceneUIManager.Instance.dailyProgressBar.GetComponentInChildren<Text>().text);
     }
 }

@@ -31,10 +31,17 @@ public class LevelTests
         {
             game.Save = new ElbeLor.Pelnoro.Core.UserDataStruct { Level = 5, CurrentLevel = 5, TutorialProgress = 7 };
             string output = game.Play("wait 5", "press Play", "wait 2", "swipe ATE", "swipe EAT", "swipe TEA", "wait 4", "show",
-                "tap GameWinDlg.BtnNextClicked", "wait 4", "show");
+                "tap GameWinDlg.BtnNextClicked", "wait 6", "show");
             string[] won = GameProcess.LastShow(output.Substring(0, output.IndexOf("> tap GameWinDlg")));
             Assert.Contains("ChapterRewardNum: +50", won);
-            Assert.Contains("scene: ChapterScene", GameProcess.LastShow(output));
+            string[] chapters = GameProcess.LastShow(output);
+            Assert.Contains("scene: ChapterScene", chapters);
+            string list = string.Join("|", chapters);
+            Assert.Contains("0: 1|ThemeText: Morning|LetterMaxText: 3 letters max|Badge: Cleared|1: 2|ThemeText: Garden|LetterMaxText: 4 letters max|ProgressText: 0/10|6: Level 6|7: Level 7|Lock: locked|8: Level 8", list);
+            Assert.Contains("|15: Level 15|Lock: locked|2: 3|ThemeText: Seaside|LetterMaxText: 5 letters max|ProgressText: 0/15|Lock: locked|3: 4|ThemeText: Mountain", list);
+            // The badge's animation ends in the chapter tutorial, which only lets the new level be played.
+            Assert.Contains("TutorialChapter: Tap the new level to play on!", chapters);
+            Assert.True(game.Save.ChapterTutorialFinished);
             // The three coin stars of TEA, then the chapter's reward.
             Assert.Equal(200 + 3 * 2 + 50, game.Save.Coin);
             Assert.Equal(2, game.Save.Chapter);

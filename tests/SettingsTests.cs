@@ -77,6 +77,7 @@ public class SettingsTests
 [Collection("InProcess")]
 public class SettingsRuleTests
 {
+    // What the process test of the main menu's toggles can't see: the toggles' sprites, and a click in the level's dialog.
     [Fact]
     public void BothSettingsDialogsShowTheSavedTogglesAndApplyAClick()
     {
@@ -86,12 +87,9 @@ public class SettingsRuleTests
         DialogManager.Instance.ShowDialog("MainSettingDlg");
         Assert.Equal("BtnSoundOff", Sprite(MainSettingDlg.Instance.soundBtn));
         Assert.Equal("BtnMusicOn", Sprite(MainSettingDlg.Instance.musicBtn));
-        MainSettingDlg.Instance.BtnSoundClicked();
-        Assert.True(data.SoundEnabled);
-        Assert.False(AudioManager.Instance.effectSource.mute);
-        Assert.Equal("BtnSoundOn", Sprite(MainSettingDlg.Instance.soundBtn));
         MainSettingDlg.Instance.BtnCloseClicked();
 
+        data.SoundEnabled = true;
         DialogManager.Instance.ShowDialog("GameSettingDlg");
         Assert.Equal("BtnSoundOn", Sprite(GameSettingDlg.Instance.soundBtn));
         GameSettingDlg.Instance.BtnMusicClicked();

@@ -50,22 +50,15 @@ public class SpinTests
         {
             UserDataStruct save = InProcessGame.At(50, 4);
             save.RewardVideoTutorialFinished = true;
-            // An earlier discount, run out: the wheel draws coins or that same discount.
+            // An earlier discount, run out: the wheel draws coins or that same discount. The engine's
+            // seeded Random draws the discount on this start.
             save.HintDiscountAmount = 20;
             game.Save = save;
             string output = game.Play(Spin.Concat(new[] { "tap MainSceneUIManager.PlayBtnClicked", "wait 3", "show" }).ToArray());
-            int num = int.Parse(Drawn(output).Groups[2].Value);
-            if (Drawn(output).Groups[1].Value == "1")
-            {
-                Assert.Equal(20, num);
-                int price = GameConfig.Prices[GameConfig.HintPrice];
-                Assert.Contains("HintPrice: " + price * (100 - num) / 100, GameProcess.LastShow(output));
-                Assert.True(game.Save.Spinned);
-            }
-            else
-            {
-                Assert.Equal(200 + num, game.Save.Coin);
-            }
+            Assert.Equal("1 20", Drawn(output).Groups[1].Value + " " + Drawn(output).Groups[2].Value);
+            Assert.Contains("HintPrice: " + GameConfig.Prices[GameConfig.HintPrice] * 80 / 100, GameProcess.LastShow(output));
+            Assert.True(game.Save.Spinned);
+            Assert.Equal(200, game.Save.Coin);
         }
     }
 }

@@ -1,5 +1,6 @@
-// A new player's tutorials from level 1 to 6, each met once, and none after them.
+// A new player's tutorials from level 2 to 6, each met once, and none after them.
 using System;
+using ElbeLor.Pelnoro.Core;
 using Xunit;
 
 public class TutorialTests
@@ -15,7 +16,9 @@ public class TutorialTests
     {
         using (GameProcess game = new GameProcess())
         {
-            string output = game.Play("wait 5", "swipe UP", "wait 1", "swipe CUP", "wait 3", "tap GameWinDlg.BtnNextClicked", "wait 2",
+            // Level 1's tutorial is LevelTests' first level.
+            game.Save = new UserDataStruct { Level = 2, CurrentLevel = 2, TutorialProgress = 2 };
+            string output = game.Play("wait 5", "press Play", "wait 2",
                 "swipe AT", "swipe ACT", "swipe CAT", "wait 3", "tap GameWinDlg.BtnNextClicked", "wait 3",
                 "show", "press BtnGotIt", "show", "press Hint", "wait 1", "show", "press BtnGotIt",
                 "swipe NO", "swipe ON", "swipe SON", "wait 3", "tap GameWinDlg.BtnNextClicked", "wait 3",

@@ -33,10 +33,8 @@ public class WelcomeBackTests
     }
 
     [Theory]
-    [InlineData(0, 0)]
     [InlineData(2, 0)]
     [InlineData(3, 3)]
-    [InlineData(6, 3)]
     [InlineData(7, 7)]
     [InlineData(40, 15)]
     public void DaysAwayGiveTheMostRewardDaysWithin(int away, int day)

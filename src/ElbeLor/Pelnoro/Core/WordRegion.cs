@@ -217,7 +217,7 @@ namespace ElbeLor.Pelnoro.Core
                 }
 
                 // 创建Coin文字
-                if (GlobalVariables.GameType == Constants.NormalGame && UserData.Instance.GetService().CurrentLevel == UserData.Instance.GetService().Level
+                if (UserData.Instance.GetService().CurrentLevel == UserData.Instance.GetService().Level
                     && i == length-1 && levelData.CoinWord == 1 && !word.Found)
                 {
                     CreateStar(word);
@@ -1016,7 +1016,14 @@ namespace ElbeLor.Pelnoro.Core
             GameLogic.Instance.touchEnabled = false;
 
             foundExtraWords.Clear();
-            (GlobalVariables.GameType == Constants.NormalGame ? UserData.Instance.GetService().FoundExtraWords : UserData.Instance.GetService().DailyFoundExtraWords).Clear();
+            if (GlobalVariables.GameType == Constants.NormalGame)
+            {
+                UserData.Instance.GetService().FoundExtraWords.Clear();
+            }
+            else
+            {
+                UserData.Instance.GetService().DailyFoundExtraWords.Clear();
+            }
             currHit = 0;
             UserData.Instance.GetService().CurrentHit = 0;
 
