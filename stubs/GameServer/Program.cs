@@ -52,15 +52,7 @@ public static class Program
         while (true)
         {
             HttpListenerContext context = listener.GetContext();
-            try
-            {
-                Handle(context.Request, context.Response);
-            }
-            catch (Exception e)
-            {
-                Console.Error.WriteLine("error on " + context.Request.RawUrl + ": " + e.Message);
-                TryReply(context.Response, 500, "error");
-            }
+            Handle(context.Request, context.Response);
         }
     }
 
@@ -127,11 +119,6 @@ public static class Program
     private static void SetLevelEnter(HttpListenerRequest request, HttpListenerResponse response)
     {
         string level = request.QueryString["level"];
-        if (string.IsNullOrEmpty(level))
-        {
-            Reply(response, 400, "missing level");
-            return;
-        }
         File.AppendAllText(Path.Combine(dataDir, "level_enter.txt"), level + "\n");
         Reply(response, 200, "success");
     }
@@ -183,17 +170,5 @@ public static class Program
         response.ContentLength64 = bytes.Length;
         response.OutputStream.Write(bytes, 0, bytes.Length);
         response.OutputStream.Close();
-    }
-
-    private static void TryReply(HttpListenerResponse response, int status, string body)
-    {
-        try
-        {
-            Reply(response, status, body);
-        }
-        catch (Exception)
-        {
-            response.Abort();
-        }
     }
 }

@@ -71,13 +71,35 @@ namespace GoogleMobileAds.Api
         }
     }
 
-    public class InterstitialAd
+    // The interstitial and the reward video alike: LoadAd loads the ad, a Show uses it up.
+    public abstract class LoadedAd
+    {
+        protected bool loaded;
+
+        public bool IsLoaded()
+        {
+            return loaded;
+        }
+
+        // Prints "Admob: <kind> shown" and uses the ad up, or "Admob: <kind> not loaded". True when shown.
+        protected bool TryShow(string kind)
+        {
+            if (!loaded)
+            {
+                Debug.Log("Admob: " + kind + " not loaded");
+                return false;
+            }
+            loaded = false;
+            Debug.Log("Admob: " + kind + " shown");
+            return true;
+        }
+    }
+
+    public class InterstitialAd : LoadedAd
     {
         public event EventHandler<EventArgs> OnAdLoaded;
         public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
         public event EventHandler<EventArgs> OnAdClosed;
-
-        private bool loaded;
 
         public InterstitialAd(string adUnitId)
         {
@@ -89,25 +111,16 @@ namespace GoogleMobileAds.Api
             OnAdLoaded?.Invoke(this, EventArgs.Empty);
         }
 
-        public bool IsLoaded()
-        {
-            return loaded;
-        }
-
         public void Show()
         {
-            if (!loaded)
+            if (TryShow("interstitial"))
             {
-                Debug.Log("Admob: interstitial not loaded");
-                return;
+                OnAdClosed?.Invoke(this, EventArgs.Empty);
             }
-            loaded = false;
-            Debug.Log("Admob: interstitial shown");
-            OnAdClosed?.Invoke(this, EventArgs.Empty);
         }
     }
 
-    public class RewardBasedVideoAd
+    public class RewardBasedVideoAd : LoadedAd
     {
         private static readonly RewardBasedVideoAd instance = new RewardBasedVideoAd();
         public static RewardBasedVideoAd Instance { get { return instance; } }
@@ -120,8 +133,6 @@ namespace GoogleMobileAds.Api
         public event EventHandler<EventArgs> OnAdClosed;
         public event EventHandler<EventArgs> OnAdLeavingApplication;
 
-        private bool loaded;
-
         private RewardBasedVideoAd()
         {
         }
@@ -132,24 +143,15 @@ namespace GoogleMobileAds.Api
             OnAdLoaded?.Invoke(this, EventArgs.Empty);
         }
 
-        public bool IsLoaded()
-        {
-            return loaded;
-        }
-
         public void Show()
         {
-            if (!loaded)
+            if (TryShow("reward video"))
             {
-                Debug.Log("Admob: reward video not loaded");
-                return;
+                OnAdOpening?.Invoke(this, EventArgs.Empty);
+                OnAdStarted?.Invoke(this, EventArgs.Empty);
+                OnAdRewarded?.Invoke(this, new Reward());
+                OnAdClosed?.Invoke(this, EventArgs.Empty);
             }
-            loaded = false;
-            Debug.Log("Admob: reward video shown");
-            OnAdOpening?.Invoke(this, EventArgs.Empty);
-            OnAdStarted?.Invoke(this, EventArgs.Empty);
-            OnAdRewarded?.Invoke(this, new Reward());
-            OnAdClosed?.Invoke(this, EventArgs.Empty);
         }
     }
 }

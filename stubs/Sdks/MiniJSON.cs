@@ -2,7 +2,7 @@
 // written from the caller in src (Functions.GetJsonDeserializedData), not recalled from the SDK's source:
 // Newtonsoft's JToken underneath, turned into plain values: objects -> Dictionary<string, object>,
 // arrays -> List<object>, integers -> long (double when too large), reals -> double, strings, bools and null.
-// Invalid JSON gives null.
+// Invalid JSON gives null; whatever follows the first value is not read.
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
@@ -28,13 +28,6 @@ namespace Facebook.MiniJSON
                     FloatParseHandling = FloatParseHandling.Double
                 };
                 JToken token = JToken.ReadFrom(reader);
-                while (reader.Read())
-                {
-                    if (reader.TokenType != JsonToken.Comment)
-                    {
-                        return null;
-                    }
-                }
                 return ToPlain(token);
             }
             catch (JsonException)

@@ -188,14 +188,6 @@ namespace DG.Tweening
                 t => target.position = Lerp(from, endValue, t)));
         }
 
-        public static Tweener DOLocalMove(this Transform target, Vector3 endValue, float duration)
-        {
-            Vector3 from = Vector3.zero;
-            return TweenManager.Add(new Tweener(target, duration,
-                () => from = target.localPosition,
-                t => target.localPosition = Lerp(from, endValue, t)));
-        }
-
         public static Tweener DOLocalMoveY(this Transform target, float endValue, float duration, bool snapping = false)
         {
             float from = 0f;

@@ -29,11 +29,6 @@ namespace UnityEngine
 
         public static int targetFrameRate { get; set; } = -1;
 
-        public static bool isPlaying
-        {
-            get { return true; }
-        }
-
         public static void OpenURL(string url)
         {
             Debug.Log("OpenURL: " + url);
@@ -95,16 +90,6 @@ namespace UnityEngine
     {
         public static bool multiTouchEnabled { get; set; } = true;
 
-        public static int touchCount
-        {
-            get { return 0; }
-        }
-
-        public static Vector3 mousePosition
-        {
-            get { return Vector3.zero; }
-        }
-
         // Keys given to Engine.KeyDown count as pressed (down and held) during the next frame only.
         public static bool GetKeyDown(KeyCode key)
         {
@@ -116,22 +101,12 @@ namespace UnityEngine
             return Engine.KeyActive(key);
         }
 
-        public static bool GetKeyUp(KeyCode key)
-        {
-            return false;
-        }
-
         public static bool GetMouseButtonDown(int button)
         {
             return false;
         }
 
         public static bool GetMouseButtonUp(int button)
-        {
-            return false;
-        }
-
-        public static bool GetMouseButton(int button)
         {
             return false;
         }
@@ -160,16 +135,6 @@ namespace UnityEngine
         {
             get { return Engine.timeScale; }
             set { Engine.timeScale = Math.Max(0f, value); }
-        }
-
-        public static float realtimeSinceStartup
-        {
-            get { return (float)(Engine.unscaledFrames * Engine.FrameTime); }
-        }
-
-        public static int frameCount
-        {
-            get { return Engine.frameCount; }
         }
     }
 
@@ -211,11 +176,6 @@ namespace UnityEngine
         public static void Log(object message)
         {
             Write(message == null ? "Null" : message.ToString());
-        }
-
-        public static void LogFormat(string format, params object[] args)
-        {
-            Write(string.Format(format, args));
         }
 
         public static void LogWarning(object message)

@@ -162,11 +162,6 @@ namespace UnityEngine
             Scheduler.StopCoroutine(this, routine);
         }
 
-        public void StopAllCoroutines()
-        {
-            Scheduler.StopAll(this);
-        }
-
         public void Invoke(string methodName, float time)
         {
             Scheduler.Invoke(this, methodName, time, -1f);

@@ -34,17 +34,6 @@ namespace UnityEngine
             get { return m_OrthographicSize; }
             set { m_OrthographicSize = value; }
         }
-
-        // Screen and world coordinates are the same here.
-        public Vector3 ScreenToWorldPoint(Vector3 position)
-        {
-            return position;
-        }
-
-        public Vector3 WorldToScreenPoint(Vector3 position)
-        {
-            return position;
-        }
     }
 
     public sealed class Canvas : Behaviour
@@ -170,14 +159,6 @@ namespace UnityEngine
     {
         [SerializeField]
         private Vector3[] m_Positions = new Vector3[2];
-        [SerializeField]
-        private Color m_StartColor = Color.white;
-        [SerializeField]
-        private Color m_EndColor = Color.white;
-        [SerializeField]
-        private float m_StartWidth = 1f;
-        [SerializeField]
-        private float m_EndWidth = 1f;
         private Material material_;
 
         public int positionCount
@@ -210,30 +191,6 @@ namespace UnityEngine
             }
             set { material_ = value; }
         }
-
-        public Color startColor
-        {
-            get { return m_StartColor; }
-            set { m_StartColor = value; }
-        }
-
-        public Color endColor
-        {
-            get { return m_EndColor; }
-            set { m_EndColor = value; }
-        }
-
-        public float startWidth
-        {
-            get { return m_StartWidth; }
-            set { m_StartWidth = value; }
-        }
-
-        public float endWidth
-        {
-            get { return m_EndWidth; }
-            set { m_EndWidth = value; }
-        }
     }
 
     public sealed class AudioSource : Behaviour
@@ -244,8 +201,6 @@ namespace UnityEngine
         private bool m_Mute;
         [SerializeField]
         private bool m_Loop;
-        [SerializeField]
-        private float m_Volume = 1f;
         private bool playing;
 
         public AudioClip clip
@@ -264,12 +219,6 @@ namespace UnityEngine
         {
             get { return m_Loop; }
             set { m_Loop = value; }
-        }
-
-        public float volume
-        {
-            get { return m_Volume; }
-            set { m_Volume = Mathf.Clamp01(value); }
         }
 
         // True from Play until Stop (clips have no length here).

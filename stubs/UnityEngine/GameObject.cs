@@ -224,19 +224,6 @@ namespace UnityEngine
             return null;
         }
 
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            List<GameObject> result = new List<GameObject>();
-            foreach (GameObject go in Engine.ActiveObjects())
-            {
-                if (go.tagName == tag)
-                {
-                    result.Add(go);
-                }
-            }
-            return result.ToArray();
-        }
-
         // Lookup without placeholders.
         internal Component FindComponent(Type type)
         {

@@ -225,18 +225,6 @@ namespace UnityEngine
             roots.Insert(i, go);
         }
 
-        internal static int RootIndex(GameObject go)
-        {
-            for (int i = 0; i < roots.Count; i++)
-            {
-                if (ReferenceEquals(roots[i], go))
-                {
-                    return i;
-                }
-            }
-            return -1;
-        }
-
         private static void RemoveRef<T>(List<T> list, T item) where T : class
         {
             for (int i = 0; i < list.Count; i++)

@@ -4,7 +4,6 @@
 using System;
 using System.Collections.Generic;
 using System.Net.Http;
-using System.Net.Sockets;
 using System.Text;
 using System.Threading.Tasks;
 
@@ -18,9 +17,6 @@ namespace UnityEngine.Networking
         {
             public string text = "";
             public string error;
-            public long code;
-            public bool networkError;
-            public bool httpError;
         }
 
         private readonly string requestUrl;
@@ -73,21 +69,6 @@ namespace UnityEngine.Networking
             get { return Wait() ? outcome.error : null; }
         }
 
-        public bool isNetworkError
-        {
-            get { return Wait() && outcome.networkError; }
-        }
-
-        public bool isHttpError
-        {
-            get { return Wait() && outcome.httpError; }
-        }
-
-        public long responseCode
-        {
-            get { return Wait() ? outcome.code : 0; }
-        }
-
         public bool isDone
         {
             get { return Wait(); }
@@ -106,7 +87,7 @@ namespace UnityEngine.Networking
                 return operation;
             }
             operation = new UnityWebRequestAsyncOperation(this);
-            task = offline ? Task.FromResult(new Outcome { code = 200 }) : Task.Run(() => Fetch());
+            task = offline ? Task.FromResult(new Outcome()) : Task.Run(() => Fetch());
             return operation;
         }
 
@@ -127,7 +108,7 @@ namespace UnityEngine.Networking
             }
             if (!task.Wait(TimeSpan.FromSeconds(15)))
             {
-                outcome = new Outcome { error = "Request timeout", networkError = true };
+                outcome = new Outcome { error = "Request timeout" };
             }
             else
             {
@@ -154,31 +135,25 @@ namespace UnityEngine.Networking
                 }
                 using (HttpResponseMessage response = await client.SendAsync(message).ConfigureAwait(false))
                 {
-                    result.code = (long)response.StatusCode;
+                    int code = (int)response.StatusCode;
                     result.text = await response.Content.ReadAsStringAsync().ConfigureAwait(false) ?? "";
-                    if (result.code >= 400)
+                    if (code >= 400)
                     {
-                        result.httpError = true;
-                        result.error = "HTTP/1.1 " + result.code + " " + response.ReasonPhrase;
+                        result.error = "HTTP/1.1 " + code + " " + response.ReasonPhrase;
                     }
                 }
             }
             catch (TaskCanceledException)
             {
-                result = new Outcome { error = "Request timeout", networkError = true };
+                result = new Outcome { error = "Request timeout" };
             }
-            catch (HttpRequestException e)
+            catch (HttpRequestException)
             {
-                bool unresolved = e.InnerException is SocketException s && s.SocketErrorCode == SocketError.HostNotFound;
-                result = new Outcome
-                {
-                    error = unresolved ? "Cannot resolve destination host" : "Cannot connect to destination host",
-                    networkError = true
-                };
+                result = new Outcome { error = "Cannot connect to destination host" };
             }
             catch (Exception e)
             {
-                result = new Outcome { error = e.Message, networkError = true };
+                result = new Outcome { error = e.Message };
             }
             return result;
         }
@@ -191,11 +166,6 @@ namespace UnityEngine.Networking
         internal UnityWebRequestAsyncOperation(UnityWebRequest request)
         {
             this.request = request;
-        }
-
-        public UnityWebRequest webRequest
-        {
-            get { return request; }
         }
 
         internal override bool CheckDone()

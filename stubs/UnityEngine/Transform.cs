@@ -127,11 +127,6 @@ namespace UnityEngine
             SetSiblingIndex(int.MaxValue);
         }
 
-        public void SetAsFirstSibling()
-        {
-            SetSiblingIndex(0);
-        }
-
         public void SetSiblingIndex(int index)
         {
             if ((object)parentTransform == null)
@@ -141,15 +136,6 @@ namespace UnityEngine
             List<Transform> list = parentTransform.children;
             list.Remove(this);
             list.Insert(Math.Max(0, Math.Min(index, list.Count)), this);
-        }
-
-        public int GetSiblingIndex()
-        {
-            if ((object)parentTransform == null)
-            {
-                return Engine.RootIndex(owner);
-            }
-            return parentTransform.children.IndexOf(this);
         }
 
         public IEnumerator GetEnumerator()
@@ -170,12 +156,6 @@ namespace UnityEngine
         {
             get { return size; }
             set { size = value; }
-        }
-
-        public Vector2 anchoredPosition
-        {
-            get { return new Vector2(localPos.x, localPos.y); }
-            set { localPos = new Vector3(value.x, value.y, localPos.z); }
         }
 
         // Centred on the pivot, sized by sizeDelta.

@@ -36,19 +36,11 @@ namespace UnityEngine.UI
     {
         [SerializeField]
         private string m_Text = "";
-        [SerializeField]
-        private int m_FontSize = 14;
 
         public virtual string text
         {
             get { return m_Text; }
             set { m_Text = value ?? ""; }
-        }
-
-        public int fontSize
-        {
-            get { return m_FontSize; }
-            set { m_FontSize = value; }
         }
     }
 
@@ -175,18 +167,6 @@ namespace UnityEngine.UI
         [SerializeField]
         private float m_Value;
 
-        public float minValue
-        {
-            get { return m_MinValue; }
-            set { m_MinValue = value; this.value = m_Value; }
-        }
-
-        public float maxValue
-        {
-            get { return m_MaxValue; }
-            set { m_MaxValue = value; this.value = m_Value; }
-        }
-
         public float value
         {
             get { return m_Value; }
@@ -201,11 +181,7 @@ namespace UnityEngine.UI
         [SerializeField]
         private RectTransform m_Viewport;
         [SerializeField]
-        private bool m_Horizontal = true;
-        [SerializeField]
         private bool m_Vertical = true;
-        [SerializeField]
-        private float m_VerticalNormalizedPosition = 1f;
 
         public RectTransform content
         {
@@ -219,22 +195,10 @@ namespace UnityEngine.UI
             set { m_Viewport = value; }
         }
 
-        public bool horizontal
-        {
-            get { return m_Horizontal; }
-            set { m_Horizontal = value; }
-        }
-
         public bool vertical
         {
             get { return m_Vertical; }
             set { m_Vertical = value; }
-        }
-
-        public float verticalNormalizedPosition
-        {
-            get { return m_VerticalNormalizedPosition; }
-            set { m_VerticalNormalizedPosition = Mathf.Clamp01(value); }
         }
     }
 
