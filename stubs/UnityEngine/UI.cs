@@ -176,30 +176,6 @@ namespace UnityEngine.UI
 
     public class ScrollRect : MonoBehaviour
     {
-        [SerializeField]
-        private RectTransform m_Content;
-        [SerializeField]
-        private RectTransform m_Viewport;
-        [SerializeField]
-        private bool m_Vertical = true;
-
-        public RectTransform content
-        {
-            get { return m_Content; }
-            set { m_Content = value; }
-        }
-
-        public RectTransform viewport
-        {
-            get { return m_Viewport; }
-            set { m_Viewport = value; }
-        }
-
-        public bool vertical
-        {
-            get { return m_Vertical; }
-            set { m_Vertical = value; }
-        }
     }
 
     public abstract class LayoutGroup : MonoBehaviour
