@@ -32,8 +32,7 @@ namespace Player
             });
             Engine.RegisterPrefab("Prefabs/UI/Dialogs/DailyWinDlg", () =>
             {
-                DailyWinDlg dlg = Make("DailyWinDlg").AddComponent<DailyWinDlg>();
-                Label("Title", dlg.transform, "Daily Challenge complete!");
+                DailyWinDlg dlg = Dlg<DailyWinDlg>("Daily Challenge complete!");
                 Label("Reward", dlg.transform, "+25");
                 dlg.btnContinue = Button("Continue", dlg.transform, dlg.BtnContinueClicked, "Continue").gameObject;
                 return dlg.gameObject;

@@ -78,8 +78,7 @@ namespace Player
             Engine.RegisterPrefab("Prefabs/UI/Dialogs/RateRewardDlg", () =>
             {
                 RateRewardDlg dlg = Dlg<RateRewardDlg>("Thank you!");
-                dlg.rewardText = Label("rewardText", dlg.transform);
-                dlg.rewardText.text = "+50";
+                dlg.rewardText = Label("rewardText", dlg.transform, "+50");
                 dlg.btnClaim = Button("Claim", dlg.transform, dlg.BtnClaimClicked, "Claim").gameObject;
                 return dlg.gameObject;
             });
@@ -90,13 +89,6 @@ namespace Player
                 Button("No", dlg.transform, dlg.BtnQuitNoClicked, "No");
                 return dlg.gameObject;
             });
-        }
-
-        private static T Dlg<T>(string title) where T : Dialog
-        {
-            T dlg = Make(typeof(T).Name).AddComponent<T>();
-            Label("Title", dlg.transform, title);
-            return dlg;
         }
 
         // One page under the pageView and one selector (its "Active" child lit on its page) per text.

@@ -50,8 +50,7 @@ namespace Player
 
         private static GameObject BuildShopDlg()
         {
-            ShopDlg dlg = Make("ShopDlg").AddComponent<ShopDlg>();
-            Label("Title", dlg.transform, "Shop");
+            ShopDlg dlg = Dlg<ShopDlg>("Shop");
             dlg.itemGroup = Make("Items", dlg.transform).AddComponent<VerticalLayoutGroup>();
             int packs = ShopConfig.CoinNum.Length;
             dlg.coinNumTexts = new Text[packs];
@@ -72,8 +71,7 @@ namespace Player
 
         private static GameObject BuildSuperSaleDlg()
         {
-            SuperSaleDlg dlg = Make("SuperSaleDlg").AddComponent<SuperSaleDlg>();
-            Label("Title", dlg.transform, "Super Sale");
+            SuperSaleDlg dlg = Dlg<SuperSaleDlg>("Super Sale");
             dlg.banner = Make("Banner", dlg.transform);
             dlg.discountText = Label("Discount", dlg.banner.transform);
             dlg.newBieInfo = Label("NewPlayer", dlg.transform, "For new players only");

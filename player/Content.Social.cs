@@ -82,8 +82,7 @@ namespace Player
         {
             Engine.RegisterPrefab("Prefabs/UI/Dialogs/" + typeof(T).Name, () =>
             {
-                T dialog = Make(typeof(T).Name).AddComponent<T>();
-                Label("Title", dialog.transform, title);
+                T dialog = Dlg<T>(title);
                 fill(dialog);
                 return dialog.gameObject;
             });

@@ -50,24 +50,21 @@ namespace Player
 
             Engine.RegisterPrefab("Prefabs/UI/Dialogs/WelcomeBackDlg", () =>
             {
-                WelcomeBackDlg welcome = Make("WelcomeBackDlg").AddComponent<WelcomeBackDlg>();
-                Label("Title", welcome.transform, "Welcome back!");
+                WelcomeBackDlg welcome = Dlg<WelcomeBackDlg>("Welcome back!");
                 welcome.btnOk = Button("Ok", welcome.transform, welcome.BtnOkClicked, "Collect").gameObject;
                 welcome.btnClose = Button("Close", welcome.transform, welcome.Close).gameObject;
                 return welcome.gameObject;
             });
             Engine.RegisterPrefab("Prefabs/UI/Dialogs/UpdateDlg", () =>
             {
-                UpdateDlg update = Make("UpdateDlg").AddComponent<UpdateDlg>();
-                Label("Title", update.transform, "A new version is ready");
+                UpdateDlg update = Dlg<UpdateDlg>("A new version is ready");
                 Button("Update", update.transform, update.BtnUpdateClicked, "Update");
                 update.closeBtn = Button("Later", update.transform, update.BtnCancelClicked, "Later").gameObject;
                 return update.gameObject;
             });
             Engine.RegisterPrefab("Prefabs/UI/Dialogs/RewardUpdateDlg", () =>
             {
-                RewardUpdateDlg reward = Make("RewardUpdateDlg").AddComponent<RewardUpdateDlg>();
-                Label("Title", reward.transform, "Thanks for updating!");
+                RewardUpdateDlg reward = Dlg<RewardUpdateDlg>("Thanks for updating!");
                 reward.btnOk = Button("Ok", reward.transform, reward.BtnOkClicked, "Collect").gameObject;
                 reward.btnClose = Button("Close", reward.transform, reward.Close).gameObject;
                 return reward.gameObject;

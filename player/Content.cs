@@ -201,6 +201,14 @@ namespace Player
             return label;
         }
 
+        // A dialog of that class under its title.
+        private static T Dlg<T>(string title) where T : Dialog
+        {
+            T dlg = Make(typeof(T).Name).AddComponent<T>();
+            Label("Title", dlg.transform, title);
+            return dlg;
+        }
+
         // A button as the prefabs bind it: an Image to tap, the handler on its click and its label.
         public static Button Button(string name, Transform parent, UnityAction onClick, string label = null)
         {
