@@ -107,6 +107,10 @@ public class AdmobManager : BaseAdManager
     public override void RequestInterstitial()
     {
         Debug.Log("request admob interstitial");
+        if (this.interstitialAd != null)
+        {
+            this.interstitialAd.Destroy();
+        }
         this.interstitialAd = new InterstitialAd(AdsConfig.AdmobInterstitialID);
 
         // Called when the ad is closed.

@@ -25,6 +25,7 @@ public class Analysis : MonoBehaviour
         UnityWebRequest www = UnityWebRequest.Get(url);
         yield return www.Send();
         string rawData = www.downloadHandler.text;
+        www.Dispose();
         if (rawData == "success")
         {
             Debug.Log("Successfully submitted start level data to server.");

@@ -55,6 +55,8 @@ public class ChapterSceneUIManager:MonoBehaviour{
 		if(GlobalVariables.GameType==Constants.NormalGame){
 			currentChapterLabel.text = "Chapter "+UserData.Instance.GetService().Chapter;
 			currentProgressLabel.text = "Level "+UserData.Instance.GetService().Level;
+			currentChapterLabel.gameObject.SetActive(true);
+			currentLevel.SetActive(true);
 			dailyChallenge.SetActive(false);
 		}else{
 			currentChapterLabel.gameObject.SetActive(false);

@@ -64,7 +64,7 @@ public class DailyContent : MonoBehaviour {
     }
 
     void OnDestroy() {
-
+        EventManager.Instance.StopListening(Constants.CoinFlyComplete, eventListener);
     }
 
     // Use this for initialization

@@ -75,7 +75,7 @@ public class DialogManager : MonoBehaviour {
 
 	public void ShowDialog(string name) {
 		// The four tutorial names share one TutorialDlg component, so they are looked up by that
-		// type name rather than by the dialog name.
+		// type name rather than by the dialog name (in HideDialog too).
 		if (name == "HowToPlayTutorialDlg1" || name == "HowToPlayTutorialDlg2" || name == "HintShuffleTutorialDlg" || name == "CoinWordTutorialDlg")
 		{
 			(dialogInstances[name].GetComponent("TutorialDlg") as Dialog).Show();
@@ -87,7 +87,14 @@ public class DialogManager : MonoBehaviour {
 	}
 
 	public void HideDialog(string name) {
-		(dialogInstances[name].GetComponent(name) as Dialog).Hide();
+		if (name == "HowToPlayTutorialDlg1" || name == "HowToPlayTutorialDlg2" || name == "HintShuffleTutorialDlg" || name == "CoinWordTutorialDlg")
+		{
+			(dialogInstances[name].GetComponent("TutorialDlg") as Dialog).Hide();
+		}
+		else
+		{
+			(dialogInstances[name].GetComponent(name) as Dialog).Hide();
+		}
 	}
 
 	public void CloseAllDialogs() {

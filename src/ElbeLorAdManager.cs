@@ -358,6 +358,7 @@ public class ElbeLorAdManager : MonoBehaviour
         adWeightDownloaded = true;
 
         string jsonText = www.downloadHandler.text;
+        www.Dispose();
 
         Debug.Log("get json text " + jsonText); 
 		 
@@ -370,7 +371,20 @@ public class ElbeLorAdManager : MonoBehaviour
 
             Debug.Log("ad weight data " + jsonText);
 
-			JObject json = JObject.Parse(jsonText);
+			// Not JSON (an error page), or a section missing: the weights stay as they are.
+			JObject json = null;
+			try
+			{
+				json = JObject.Parse(jsonText);
+			}
+			catch (Newtonsoft.Json.JsonReaderException)
+			{
+			}
+			if (json == null || json["Banner"] == null || json["Interstitial"] == null || json["RewardVideo"] == null)
+			{
+				Debug.Log(" can not get weight data, use default");
+				yield break;
+			}
 
 			JToken banner = json["Banner"];
 			Debug.Log("banner weight data" + json["Banner"].ToString());

@@ -72,6 +72,10 @@ public class FacebookAdManager : BaseAdManager
 
     public override void RequestInterstitial()
     {
+        if (interstitialAd != null)
+        {
+            interstitialAd.Dispose();
+        }
         interstitialAd = new InterstitialAd(AdsConfig.FacebookInterstitialID);
         interstitialAd.Register(this.gameObject);
 

@@ -391,8 +391,8 @@ public class GameLogic : MonoBehaviour
             GlobalVariables.RateDisplayd = true;
             UserData.Instance.GetService().IOS_DisplayVersionUpdateRate = false;
             UserData.Instance.GetService().RateTimeStamp = DateTime.Now.Ticks;
-            UserData.Instance.Save();
             UserData.Instance.GetService().RateLevel = UserData.Instance.GetService().Level;
+            UserData.Instance.Save();
 
             Timer.Schedule(this, 0.68f, delegate() {
                 DialogManager.Instance.ShowDialog("HavingFunDlg");

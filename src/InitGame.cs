@@ -70,24 +70,28 @@ public class InitGame : MonoBehaviour
         var www = UnityWebRequest.Get(Constants.GetVersionURL);
         yield return www.Send();
         var rawData = www.downloadHandler.text;
+        www.Dispose();
         if (rawData != null && rawData != string.Empty && rawData != "null") {
             string[] v = rawData.Split('#');
-            int versionValue = int.Parse(v[0]);
-            int force = int.Parse(v[1]);
-            GlobalVariables.updateText = v[2];
-            Debug.Log("New Version " + versionValue);
-            Debug.Log("Current Version " + GeneralConfig.Version);
-            Debug.Log("Already show update version " + UserData.Instance.GetService().FoundNewVersion);
-            Debug.Log("updateText " + GlobalVariables.updateText);
-            if (versionValue > GeneralConfig.Version && UserData.Instance.GetService().FoundNewVersion != versionValue) {
-                GlobalVariables.ShowUpdate = true;
-                UserData.Instance.GetService().FoundNewVersion = versionValue;
-                Debug.Log("Show Need Update " + GlobalVariables.ShowUpdate.ToString());
-            }
-            if (force == 1) {
-                GlobalVariables.ForceUpdate = true;
-            } else {
-                GlobalVariables.ForceUpdate = false;
+            int versionValue;
+            int force;
+            // An error page or a malformed reply is not a version: nothing is shown then.
+            if (v.Length > 2 && int.TryParse(v[0], out versionValue) && int.TryParse(v[1], out force)) {
+                GlobalVariables.updateText = v[2];
+                Debug.Log("New Version " + versionValue);
+                Debug.Log("Current Version " + GeneralConfig.Version);
+                Debug.Log("Already show update version " + UserData.Instance.GetService().FoundNewVersion);
+                Debug.Log("updateText " + GlobalVariables.updateText);
+                if (versionValue > GeneralConfig.Version && UserData.Instance.GetService().FoundNewVersion != versionValue) {
+                    GlobalVariables.ShowUpdate = true;
+                    UserData.Instance.GetService().FoundNewVersion = versionValue;
+                    Debug.Log("Show Need Update " + GlobalVariables.ShowUpdate.ToString());
+                }
+                if (force == 1) {
+                    GlobalVariables.ForceUpdate = true;
+                } else {
+                    GlobalVariables.ForceUpdate = false;
+                }
             }
         }
         if (UserData.Instance.GetService().StartVersion == 0) {

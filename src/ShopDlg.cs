@@ -91,6 +91,7 @@ public class ShopDlg : Dialog
         Timer.Schedule(this, 0.4f, () =>
         {
             Purchaser.Instance.BuyProduct(UserData.Instance.GetService().SuperSaleType + 6);
+            buyBtnClicked = true;
         });
     }
 

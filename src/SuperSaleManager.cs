@@ -65,14 +65,14 @@ public class SuperSaleManager
                 UserData.Instance.GetService().SaleStartTimeStamp = DateTime.Now.Ticks;
                 UserData.Instance.GetService().SuperSaleType = GetSaleType();
                 UserData.Instance.GetService().SaleCDStartTimeStamp = 0;
-                UnityEngine.Debug.Log("start super sale, type" + GetSaleType());
+                UnityEngine.Debug.Log("start super sale, type" + UserData.Instance.GetService().SuperSaleType);
             }
         }
         else if (UserData.Instance.GetService().SaleStartTimeStamp == 0)
         {
             UserData.Instance.GetService().SaleStartTimeStamp = DateTime.Now.Ticks;
             UserData.Instance.GetService().SuperSaleType = GetSaleType();
-            UnityEngine.Debug.Log("start super sale, type" + GetSaleType());
+            UnityEngine.Debug.Log("start super sale, type" + UserData.Instance.GetService().SuperSaleType);
         }
         else
         {

@@ -76,7 +76,7 @@ public class TopCanvasManager : MonoBehaviour
                 float tempR = Random.Range(-0.6f, 0.6f);
                 float tempY = Random.Range(-0.6f, 0.6f);
                 Vector3 tempPos = new Vector3(startPos.x + tempR, startPos.y + tempY, -0.05f * (coinNum - (i + 1)));
-                targetPos = new Vector3(targetPos.x, targetPos.y, -0.05f * (coinNum - (i + 1)));
+                Vector3 coinTargetPos = new Vector3(targetPos.x, targetPos.y, -0.05f * (coinNum - (i + 1)));
 
                 int itemReward = 0;
                 if(i == coinNum-1)
@@ -85,7 +85,7 @@ public class TopCanvasManager : MonoBehaviour
                 }
 
                 coin.GetComponentInChildren<Animator>().enabled = true;
-                System.Action callback = () => { StartCoinFly(coin, targetPos, itemReward); };
+                System.Action callback = () => { StartCoinFly(coin, coinTargetPos, itemReward); };
                 coin.transform.DOMove(tempPos, 0.4f).OnComplete(callback.Invoke);
             }
         });
@@ -212,6 +212,7 @@ public class TopCanvasManager : MonoBehaviour
         Destroy(tempStar, 4f);
 
         obj.SetActive(false);
+        Destroy(obj);
         flyingLetter--;
         if (flyingLetter == 0)
         {

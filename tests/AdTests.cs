@@ -85,6 +85,9 @@ public class AdRuleTests
                 Assert.Same(FacebookAdManager.Instance, ElbeLorAdManager.Instance.GetBannerProvider());
                 Assert.Same(UnityAdsManager.Instance, ElbeLorAdManager.Instance.GetInterstitialProvider());
                 Assert.Same(AdmobManager.Instance, ElbeLorAdManager.Instance.GetRewardVideoProvider());
+                // Weights with a section missing are not taken at all.
+                Weights(server, "{'Banner':{'Admob':100,'Facebook':0}}");
+                Assert.Same(FacebookAdManager.Instance, ElbeLorAdManager.Instance.GetBannerProvider());
             }
             finally
             {

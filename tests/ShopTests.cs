@@ -1,5 +1,7 @@
 using System;
+using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using ElbeLor.Pelnoro.Conf;
 using ElbeLor.Pelnoro.Core;
 using UnityEngine.Purchasing;
@@ -51,13 +53,16 @@ public class ShopTests
         using (GameProcess game = AtMenu(GameConfig.StartLevels[GameConfig.SuperSaleStartLevel] + 1))
         {
             string[] shows = Shows(game.Play("wait 5", "show", "tap MainSceneUIManager.BtnSuperSaleClicked", "wait 1", "show",
-                "tap SuperSaleDlg.BtnBuyClicked", "wait 1", "show"));
+                "tap SuperSaleDlg.BtnBuyClicked", "wait 1", "show", "tap InfoDlg.Close", "tap SuperSaleDlg.BtnCloseClicked",
+                "tap MainSceneUIManager.BtnShopClicked", "press BuySale", "wait 1", "tap InfoDlg.Close", "tap ShopDlg.CloseShopDlg", "wait 1", "show"));
             Assert.Contains("SuperSale: Sale", shows[0]);
             Assert.Matches(@"remainTm: 0[23]:\d\d:\d\d", shows[0]);
             Assert.Contains("Discount: 80%", shows[1]);
             Assert.Contains("Coins: 1000", shows[1]);
             Assert.Contains("Buy: $0.99", shows[1]);
             Assert.Contains("Info: The purchase did not go through.", shows[2]);
+            // A try at the shop's sale row counts as a purchase: closing the shop offers no video.
+            Assert.DoesNotContain("dialog: RewardVideoDlg", shows[3]);
             Assert.Equal(300, game.Save.Coin);
             Assert.False(game.Save.FreshManSalePurchased);
         }
@@ -138,5 +143,19 @@ public class ShopRuleTests
         Assert.True(SuperSaleManager.IsShowSuperSale());
         Assert.Equal(0, data.SaleCDStartTimeStamp);
         Assert.InRange(data.SuperSaleType, 1, 2);
+
+        // Each new sale logs the type it stored.
+        TextWriter console = Console.Out;
+        StringWriter log = new StringWriter();
+        string stored = "";
+        Console.SetOut(log);
+        for (int i = 0; i < 8; i++)
+        {
+            data.SaleStartTimeStamp = 0;
+            SuperSaleManager.UpdateSuperSale();
+            stored += data.SuperSaleType;
+        }
+        Console.SetOut(console);
+        Assert.Equal(stored, string.Concat(Regex.Matches(log.ToString(), @"start super sale, type(\d)").Select(m => m.Groups[1].Value)));
     }
 }

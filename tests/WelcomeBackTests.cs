@@ -59,6 +59,14 @@ public class WelcomeBackTests
                     Assert.DoesNotContain("dialog: UpdateDlg", GameProcess.LastShow(game.Play("wait 5", "show")));
                 }
             }
+            // A reply that is no version (an error page) opens nothing, and the versions are still recorded.
+            using (GameProcess game = new GameProcess { ServerUrl = server.Url })
+            {
+                File.WriteAllText(Path.Combine(server.Data, "version.txt"), "Service unavailable");
+                game.Save = InProcessGame.At(5, 1);
+                Assert.DoesNotContain("dialog: UpdateDlg", GameProcess.LastShow(game.Play("wait 5", "show", "quit")));
+                Assert.Equal(GeneralConfig.Version, game.Save.StartVersion);
+            }
         }
     }
 
