@@ -81,9 +81,12 @@ public class DailyTests
             done.IfDailyCompleted = true;
             done.MonthlyProgress.Add(DateTime.Today.Day);
             game.Save = done;
-            string[] show = GameProcess.LastShow(game.Play("wait 5", "press DailyChallenge", "wait 1", "show"));
+            string output = game.Play("wait 5", "press DailyChallenge", "wait 1", "show", "press Ok", "press Play", "wait 2", "show");
+            string[] show = GameProcess.LastShow(output.Substring(0, output.IndexOf("> press Ok")));
             Assert.Contains("dialog: DailyCompleteDlg", show);
             Assert.Contains("scene: MainScene", show);
+            // No scene loads behind the dialog, so the menu's Play still answers once it closes.
+            Assert.Contains("scene: GameScene", GameProcess.LastShow(output));
 
             game.Save = new UserDataStruct { Level = 11, CurrentLevel = 11, Chapter = 3, CurrentChapter = 3, TutorialProgress = 7, Spinned = true };
             Assert.DoesNotContain("DailyChallenge: Daily", GameProcess.LastShow(game.Play("wait 5", "show")));

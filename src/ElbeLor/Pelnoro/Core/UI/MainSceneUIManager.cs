@@ -417,6 +417,7 @@ namespace ElbeLor.Pelnoro.Core.UI
                 if (lvData == null)
                 {
                     DialogManager.Instance.ShowDialog("UpdateDlg");
+                    return;
                 }
                 else
                 {
@@ -436,10 +437,11 @@ namespace ElbeLor.Pelnoro.Core.UI
             else if (UserData.Instance.GetService().IfDailyCompleted == true || UserData.Instance.GetService().LastLoginMonth > DateTime.Today.Month || UserData.Instance.GetService().MonthlyProgress.Contains(DateTime.Today.Day))
             {
                 DialogManager.Instance.ShowDialog("DailyCompleteDlg");
+                return;
             }
 
-            // Runs in every branch, including the dialog ones, so both buttons stay unclickable
-            // until ShowUI runs again.
+            // Runs only when a scene loads (the dialog branches return above), so both buttons stay
+            // unclickable during the fade.
             gameObject.transform.Find("VerticalButtons").Find("Play").GetComponent<Image>().raycastTarget = false;
             gameObject.transform.Find("VerticalButtons").Find("DailyChallenge").GetComponent<Image>().raycastTarget = false;
         }
