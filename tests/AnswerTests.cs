@@ -46,6 +46,10 @@ public class AnswerTests
         WordRegion.Instance.CheckAnswer("LEAF");
         Engine.Run(3);
         Assert.Equal(coin + 4 * 2, UserData.Instance.GetService().Coin);
+        // The next level's rows (level 8: 3+4+4+4 cells) replace these.
+        GameLogic.Instance.LoadLevel(8);
+        Engine.Run(1);
+        Assert.Equal(15, WordRegion.Instance.GetComponentsInChildren<Cell>().Length);
     }
 
     [Fact]

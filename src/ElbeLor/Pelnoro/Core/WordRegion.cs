@@ -578,7 +578,7 @@ namespace ElbeLor.Pelnoro.Core
         {
             for (int i = 0; i < words.Length; i++)
             {
-                Destroy(words[i]);
+                Destroy(words[i].gameObject);
             }
             words = null;
             filledWords.Clear();
