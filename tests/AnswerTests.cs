@@ -46,7 +46,9 @@ public class AnswerTests
         WordRegion.Instance.CheckAnswer("LEAF");
         Engine.Run(3);
         Assert.Equal(coin + 4 * 2, UserData.Instance.GetService().Coin);
-        // The next level's rows (level 8: 3+4+4+4 cells) replace these.
+        // Found again, the coin word counts once; the next level's rows (level 8: 3+4+4+4 cells) replace these.
+        WordRegion.Instance.CheckAnswer("LEAF");
+        Assert.Equal(1, UserData.Instance.GetService().CoinWordsFound);
         GameLogic.Instance.LoadLevel(8);
         Engine.Run(1);
         Assert.Equal(15, WordRegion.Instance.GetComponentsInChildren<Cell>().Length);

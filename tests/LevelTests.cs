@@ -21,6 +21,8 @@ public class LevelTests
             Assert.Equal(new[] { "Letter: T", "Letter: A", "Letter: C" }, Array.FindAll(next, l => l.StartsWith("Letter:")));
             Assert.Equal(new[] { "row: _ _", "row: _ _ _", "row: _ _ _" }, Array.FindAll(next, l => l.StartsWith("row:")));
             Assert.Equal(2, game.Save.Level);
+            // CUP, the coin word, counts once: the tutorial's refusal is not a find.
+            Assert.Equal(1, game.Save.CoinWordsFound);
         }
     }
 

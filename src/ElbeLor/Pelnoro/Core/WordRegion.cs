@@ -648,12 +648,6 @@ namespace ElbeLor.Pelnoro.Core
                 return;
             }
 
-            //  成就系统 发现金币单词
-            if (checkWord == levelData.Answers[levelData.Answers.Length - 1])
-            {
-                AchievementManager.Instance.AchievementProgressForward(Constants.TypeCoinWordFound, 1);
-            }
-
             // 发现正确单词
             if (levelData.Answers.Contains(checkWord) && !filledWords.Contains(checkWord))
             {
@@ -713,6 +707,11 @@ namespace ElbeLor.Pelnoro.Core
                 GlobalVariables.CurrWrongCombo = 0;
 
                 AchievementManager.Instance.AchievementProgressForward(Constants.TypeWordFound, 1);
+                //  成就系统 发现金币单词
+                if (checkWord == levelData.Answers[levelData.Answers.Length - 1])
+                {
+                    AchievementManager.Instance.AchievementProgressForward(Constants.TypeCoinWordFound, 1);
+                }
             }
             else
             {
