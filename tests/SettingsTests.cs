@@ -98,6 +98,13 @@ public class SettingsRuleTests
         Assert.Equal("BtnMusicOff", Sprite(GameSettingDlg.Instance.musicBtn));
         GameSettingDlg.Instance.BtnMusicClicked();
         GameSettingDlg.Instance.BtnCloseClicked();
+
+        // The menu's sound toggle is saved at once, as its music toggle is (a killed app runs no quit).
+        DialogManager.Instance.ShowDialog("MainSettingDlg");
+        MainSettingDlg.Instance.BtnSoundClicked();
+        MainSettingDlg.Instance.BtnCloseClicked();
+        UserData.Instance.Load();
+        Assert.False(UserData.Instance.GetService().SoundEnabled);
     }
 
     private static string Sprite(GameObject button)

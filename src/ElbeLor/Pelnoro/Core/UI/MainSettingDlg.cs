@@ -143,8 +143,8 @@ namespace ElbeLor.Pelnoro.Core.UI {
 
         public void BtnSoundClicked()
         {
-            // Flips SoundEnabled, mutes or unmutes sound effects to match, and shows the matching
-            // sprite.
+            // Flips SoundEnabled, mutes or unmutes sound effects to match, shows the matching
+            // sprite and saves the flag.
             if (UserData.Instance.GetService().SoundEnabled)
             {
                 UserData.Instance.GetService().SoundEnabled = false;
@@ -157,6 +157,7 @@ namespace ElbeLor.Pelnoro.Core.UI {
                 UserData.Instance.GetService().SoundEnabled = true;
                 AudioManager.Instance.SetAudioEffectMute(false);
 			}
+            UserData.Instance.Save();
         }
 
         public void BtnMusicClicked()
