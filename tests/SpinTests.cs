@@ -54,7 +54,10 @@ public class SpinTests
             // seeded Random draws the discount on this start.
             save.HintDiscountAmount = 20;
             game.Save = save;
-            string output = game.Play(Spin.Concat(new[] { "tap MainSceneUIManager.PlayBtnClicked", "wait 3", "show" }).ToArray());
+            // The spin button's handler after the claim, as on the next day in the same session: an unspun wheel.
+            string output = game.Play(Spin.Concat(new[] { "tap MainSceneUIManager.BtnSpinClicked", "wait 1", "show", "press Close",
+                "tap MainSceneUIManager.PlayBtnClicked", "wait 3", "show" }).ToArray());
+            Assert.Contains("Spin: Spin", GameProcess.LastShow(output.Substring(0, output.IndexOf("> press Close"))));
             Assert.Equal("1 20", Drawn(output).Groups[1].Value + " " + Drawn(output).Groups[2].Value);
             Assert.Contains("HintPrice: " + GameConfig.Prices[GameConfig.HintPrice] * 80 / 100, GameProcess.LastShow(output));
             Assert.True(game.Save.Spinned);

@@ -5,7 +5,7 @@
  * press either flies coins to the counter or stores a timed hint discount. The button's GameObject
  * name decides which step a press runs, and rewardIndex carries the draw from the spin to the
  * claim. A coin claim ends when the CoinFlyComplete event arrives, which closes this dialog and
- * asks for a fresh copy.
+ * asks for a fresh copy; a discount claim closes it and asks for one at once.
  */
 using ElbeLor.Pelnoro.Conf;
 using System;
@@ -211,7 +211,9 @@ namespace ElbeLor.Pelnoro.Core.UI
 					UserData.Instance.Save();
 					MainSceneUIManager.Instance.ShowHideSpin();
 					GameSceneUIManager.Instance.UpdateHintPrice();
-					// No coin flight follows a discount, so the dialog closes at once here.
+					// No coin flight follows a discount, so a fresh copy is asked for and the dialog
+					// closes at once here.
+					Functions.Instance.RecreateDailySpinDlg();
 					Close();
 					ShowInviteFriendDlg();
 				}
