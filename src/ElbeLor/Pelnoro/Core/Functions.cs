@@ -84,15 +84,20 @@ namespace ElbeLor.Pelnoro.Core
 
         /// <summary>
         /// Downloads the url as a texture and wraps the whole texture in a sprite pivoted at its
-        /// centre, then puts it on img.
+        /// centre, then puts it on img. A failed download leaves img as it is; the request is
+        /// disposed either way.
         /// </summary>
         IEnumerator GetTextureByUrl(Image img, string url)
         {
             UnityWebRequest www = UnityWebRequestTexture.GetTexture(url);
             yield return www.Send();
-            Texture2D texture = DownloadHandlerTexture.GetContent(www);
-            Sprite pic = Sprite.Create(texture, new Rect(Vector2.zero, new Vector2(texture.width, texture.height)), new Vector2(0.5f, 0.5f));
-            img.sprite = pic;
+            if (string.IsNullOrEmpty(www.error))
+            {
+                Texture2D texture = DownloadHandlerTexture.GetContent(www);
+                Sprite pic = Sprite.Create(texture, new Rect(Vector2.zero, new Vector2(texture.width, texture.height)), new Vector2(0.5f, 0.5f));
+                img.sprite = pic;
+            }
+            www.Dispose();
         }
 
         /// <summary>
