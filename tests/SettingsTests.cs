@@ -67,8 +67,9 @@ public class SettingsTests
             game.Save = Player(12, 2);
             string output = game.Play("wait 5", "tap MainSceneUIManager.BtnSettingClicked", "press ContactUs", "press RateUs");
             string mail = Array.Find(output.Split('\n'), l => l.StartsWith("OpenURL: mailto:" + Constants.ContactUsEmail + "?"));
-            Assert.Contains("Game+Version%3A+1.0", mail);
-            Assert.Contains("Device+Info%3A+", mail);
+            Assert.Contains("Game%20Version%3A%201.0", mail);
+            Assert.Contains("Device%20Info%3A%20", mail);
+            Assert.DoesNotContain("+", mail);
             Assert.Contains("OpenURL: market://details?id=" + GeneralConfig.PackageName, output);
         }
     }

@@ -184,7 +184,7 @@ namespace ElbeLor.Pelnoro.Core
 
         public string EscapeUrl(string str)
         {
-            return WWW.EscapeURL(str);
+            return WWW.EscapeURL(str).Replace("+", "%20");
         }
 
         public string GetCurrentTimeZone()
@@ -197,6 +197,7 @@ namespace ElbeLor.Pelnoro.Core
         /// breaks and symbols survive. The body starts with blank lines for the user's text,
         /// followed by the game version, OS, device model, time zone, screen resolution and system
         /// language. The time zone is the standard name, so it does not show daylight saving.
+        /// EscapeUrl turns a space into %20, since mail clients keep a "+" literally.
         /// </summary>
         public void SendMail()
         {
