@@ -74,7 +74,7 @@ namespace ElbeLor.Pelnoro.Core.UI
         	pageView.pageLeft();
         }
 
-        private void Destroy()
+        private void OnDestroy()
         {
             pageView.OnPageChanged = null;
         }
