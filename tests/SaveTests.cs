@@ -37,5 +37,10 @@ public class SaveTests
 
         File.WriteAllBytes(path, new byte[] { 1, 2, 3 });
         Assert.Equal(new List<string> { "first" }, FileIOHelper.Instance.LoadFromClearPath(path));
+
+        // Only the backup left: it is read and copied back to the main path.
+        File.Delete(path);
+        Assert.Equal(new List<string> { "first" }, FileIOHelper.Instance.LoadFromClearPath(path));
+        Assert.True(File.Exists(path));
     }
 }

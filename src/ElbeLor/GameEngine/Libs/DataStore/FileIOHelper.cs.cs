@@ -88,7 +88,7 @@ namespace ElbeLor.GameEngine.Libs.DataStore
         {
             LogManager.Debug(LogTags.IO, "FileIOHelper > Backup file is promoted as original file.");
 
-            if (File.Exists(filePathOld) && File.Exists(filePath))
+            if (File.Exists(filePathOld))
             {
                 File.Delete(filePath);
                 File.Copy(filePathOld, filePath);
