@@ -47,8 +47,17 @@ namespace ElbeLor.Pelnoro.Core.UI {
       coinFly = new UnityEngine.Events.UnityAction(CoinFlyEnd);
       shareLinkFail = new UnityEngine.Events.UnityAction(ShareLinkFail);
       shareLinkSucc = new UnityEngine.Events.UnityAction(ShareLinkSucc);
+      EventManager.Instance.StartListening(Constants.CoinFlyComplete, coinFly);
+      EventManager.Instance.StartListening(Constants.ShareLinkFailed, shareLinkFail);
+      EventManager.Instance.StartListening(Constants.ShareLinkSuccess, shareLinkSucc);
 
       Functions.Instance.LoopRotate(bgLight, 24f);
+    }
+
+    void OnDestroy() {
+      EventManager.Instance.StopListening(Constants.CoinFlyComplete, coinFly);
+      EventManager.Instance.StopListening(Constants.ShareLinkFailed, shareLinkFail);
+      EventManager.Instance.StopListening(Constants.ShareLinkSuccess, shareLinkSucc);
     }
 
     private void CoinFlyEnd() {
