@@ -54,7 +54,8 @@ public class SocialTests
         using (GameProcess game = Device(server, Menu()))
         {
             string output = game.Play("wait 5", "tap MainSceneUIManager.BtnFacebookClicked", "wait 1", "show",
-                "tap LoginNoticeDlg.BtnConfirm", "wait 3", "tap MainSceneUIManager.BtnFriendsClicked", "wait 1", "show", "quit");
+                "tap LoginNoticeDlg.BtnConfirm", "wait 3", "tap MainSceneUIManager.BtnFriendsClicked", "wait 1", "show",
+                "tap FriendListDlg.BtnInviteFriendsClicked", "press SelectAll", "press i1", "press SelectAll", "tap InviteFriendsDlg.BtnSendInvitationClicked", "quit");
             string[] login = GameProcess.LastShow(output.Substring(0, output.IndexOf("> tap LoginNoticeDlg")));
             Assert.Contains("dialog: LoginNoticeDlg", login);
             Assert.Contains("LoginBonus: +100", login);
@@ -65,6 +66,8 @@ public class SocialTests
             Assert.Equal(new[] { "Name: Ann", "Name: Mia", "Name: Bob" }, friends.Where(l => l.StartsWith("Name:")));
             Assert.Equal(300, game.Save.Coin);
             Assert.Equal("100", game.Save.FacebookID);
+            // Dee ticked alone, then all: both are invited.
+            Assert.Equal(2, game.Save.FriendsInvited);
         }
     }
 

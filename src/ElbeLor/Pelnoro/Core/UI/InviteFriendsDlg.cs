@@ -176,9 +176,14 @@ namespace ElbeLor.Pelnoro.Core.UI {
 			AudioManager.Instance.PlayAudioEffect ("button");
 
 			// Setting isOn raises a row's onValueChanged listener when the value changes, and
-			// ToggleOne then adds or removes that id.
+			// ToggleOne then adds or removes that id; a row already on raises nothing, so its id is
+			// added back here.
 			for (int i = 0; i<invitableFriendItemList.Count;i++){
-				invitableFriendItemList[i].GetComponentInChildren<Toggle>().isOn = selectAll.isOn;
+				Toggle tog = invitableFriendItemList[i].GetComponentInChildren<Toggle>();
+				if (tog.isOn && selectAll.isOn){
+					selectedFriendsList.Add(invitableFriendItemList[i].name);
+				}
+				tog.isOn = selectAll.isOn;
 			}
 		}
 
