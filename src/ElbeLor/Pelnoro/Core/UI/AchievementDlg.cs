@@ -296,6 +296,7 @@ namespace ElbeLor.Pelnoro.Core.UI {
 		private void MoveItemToBottom(Hashtable args) {
 			GameObject go = (GameObject)args ["gameObject"];
 			string nextId = (int.Parse(args ["currId"].ToString ()) + 1).ToString();
+			go.name = nextId;
 			// move itemView to the bottom
 			go.transform.SetAsLastSibling();
 			// init item view
