@@ -163,6 +163,8 @@ namespace ElbeLor.Pelnoro.Core.UI {
 								// move to bottom
 								callback = "StretchAndMove";
 							}
+						} else {
+							callback = "StretchItem";
 						}
 					} else {
 						// Stretch to disappear
