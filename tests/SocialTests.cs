@@ -164,6 +164,12 @@ public class SocialRuleTests : IDisposable
         Engine.Run(1);
         Assert.Equal(new[] { "101:30", "100:12", "102:5", "103:" },
             FacebookUtilities.Instance.sortedFriendsData.Select(p => p.Key + ":" + p.Value["level"]));
+
+        // Shown again, the list is as high as before.
+        DialogManager.Instance.ShowDialog("FriendListDlg");
+        float height = FriendListDlg.Instance.slideArea.GetComponent<RectTransform>().sizeDelta.y;
+        DialogManager.Instance.ShowDialog("FriendListDlg");
+        Assert.Equal(height, FriendListDlg.Instance.slideArea.GetComponent<RectTransform>().sizeDelta.y);
     }
 
     [Fact]

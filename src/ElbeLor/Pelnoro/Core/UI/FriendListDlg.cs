@@ -48,6 +48,7 @@ public class FriendListDlg : Dialog
 			Destroy(friendItemList[i]);
 		}
 		friendItemList.Clear ();
+		slideArea.GetComponent<RectTransform>().sizeDelta = new Vector2(slideArea.GetComponent<RectTransform>().sizeDelta.x, 0);
 
 		List<KeyValuePair<string, Dictionary<string, string>>> sortedList = FacebookUtilities.Instance.sortedFriendsData;
 		for(int i = 0; i < sortedList.Count; i ++)
