@@ -165,11 +165,15 @@ public class SocialRuleTests : IDisposable
         Assert.Equal(new[] { "101:30", "100:12", "102:5", "103:" },
             FacebookUtilities.Instance.sortedFriendsData.Select(p => p.Key + ":" + p.Value["level"]));
 
-        // Shown again, the list is as high as before.
+        // Shown again, each list is as high as before.
         DialogManager.Instance.ShowDialog("FriendListDlg");
+        DialogManager.Instance.ShowDialog("InviteFriendsDlg");
         float height = FriendListDlg.Instance.slideArea.GetComponent<RectTransform>().sizeDelta.y;
+        float invitable = InviteFriendsDlg.Instance.slideArea.GetComponent<RectTransform>().sizeDelta.y;
         DialogManager.Instance.ShowDialog("FriendListDlg");
+        DialogManager.Instance.ShowDialog("InviteFriendsDlg");
         Assert.Equal(height, FriendListDlg.Instance.slideArea.GetComponent<RectTransform>().sizeDelta.y);
+        Assert.Equal(invitable, InviteFriendsDlg.Instance.slideArea.GetComponent<RectTransform>().sizeDelta.y);
     }
 
     [Fact]

@@ -95,8 +95,8 @@ namespace ElbeLor.Pelnoro.Core.UI {
 			{
 				//Adjust the size of vertical scroll bar
 				var slideSize=slideArea.GetComponent<RectTransform>().sizeDelta;
-				// Content height grows by 35.5 per friend, e.g. 4 friends add 142 to the height it
-				// already had.
+				// Content height grows by 35.5 per friend from the zero Show starts with, e.g. 4
+				// friends give 142.
 				slideArea.GetComponent<RectTransform>().sizeDelta = new Vector2(
                 slideSize.x, slideSize.y + 35.5f);  
 				
@@ -194,7 +194,7 @@ namespace ElbeLor.Pelnoro.Core.UI {
 
 
 		/// <summary>
-		/// Also called by Show: destroys all rows and empties both lists.
+		/// Also called by Show: destroys all rows, empties both lists and resets the content height.
 		/// </summary>
 		public void ClearListAfterLogout()
         {
@@ -204,6 +204,7 @@ namespace ElbeLor.Pelnoro.Core.UI {
             }
             invitableFriendItemList.Clear();
             selectedFriendsList.Clear();
+            slideArea.GetComponent<RectTransform>().sizeDelta = new Vector2(slideArea.GetComponent<RectTransform>().sizeDelta.x, 0);
         }
 	}
 }
