@@ -75,7 +75,7 @@ public class DialogManager : MonoBehaviour {
 
 	public void ShowDialog(string name) {
 		// The four tutorial names share one TutorialDlg component, so they are looked up by that
-		// type name rather than by the dialog name (in HideDialog too).
+		// type name rather than by the dialog name.
 		if (name == "HowToPlayTutorialDlg1" || name == "HowToPlayTutorialDlg2" || name == "HintShuffleTutorialDlg" || name == "CoinWordTutorialDlg")
 		{
 			(dialogInstances[name].GetComponent("TutorialDlg") as Dialog).Show();
@@ -87,14 +87,8 @@ public class DialogManager : MonoBehaviour {
 	}
 
 	public void HideDialog(string name) {
-		if (name == "HowToPlayTutorialDlg1" || name == "HowToPlayTutorialDlg2" || name == "HintShuffleTutorialDlg" || name == "CoinWordTutorialDlg")
-		{
-			(dialogInstances[name].GetComponent("TutorialDlg") as Dialog).Hide();
-		}
-		else
-		{
-			(dialogInstances[name].GetComponent(name) as Dialog).Hide();
-		}
+		// As CloseAllDialogs does, so the four tutorial names, whose component is TutorialDlg, are hidden too.
+		dialogInstances[name].SendMessage("Hide");
 	}
 
 	public void CloseAllDialogs() {
