@@ -38,7 +38,7 @@ public class ChapterSceneUIManager:MonoBehaviour{
 		//adjust width by iphone x
 		Vector2 rectSize;
 		rectSize =titleBg.GetComponent<RectTransform>().sizeDelta;
-		titleBg.GetComponent<RectTransform>().sizeDelta = new Vector2(Screen.width*UIConfig.DesighHeight/Screen.height,rectSize.y);
+		titleBg.GetComponent<RectTransform>().sizeDelta = new Vector2(Screen.width*UIConfig.DesignHeight/Screen.height,rectSize.y);
 		
 		
 		

@@ -89,7 +89,7 @@ public class GameLogic : MonoBehaviour
     {
         bool show = true;
 
-        if (GlobalVariables.RateDisplayd == false && IsShowRate(UserData.Instance.GetService().CurrentLevel))
+        if (GlobalVariables.RateDisplayed == false && IsShowRate(UserData.Instance.GetService().CurrentLevel))
         {
             show = false;
         }
@@ -385,10 +385,10 @@ public class GameLogic : MonoBehaviour
 
     void ShowRateDlg()
     {
-        if (GlobalVariables.RateDisplayd == false && IsShowRate(UserData.Instance.GetService().CurrentLevel))
+        if (GlobalVariables.RateDisplayed == false && IsShowRate(UserData.Instance.GetService().CurrentLevel))
         {
             Instance.touchEnabled = false;
-            GlobalVariables.RateDisplayd = true;
+            GlobalVariables.RateDisplayed = true;
             UserData.Instance.GetService().IOS_DisplayVersionUpdateRate = false;
             UserData.Instance.GetService().RateTimeStamp = DateTime.Now.Ticks;
             UserData.Instance.GetService().RateLevel = UserData.Instance.GetService().Level;

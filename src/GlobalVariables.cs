@@ -11,7 +11,7 @@ public static class GlobalVariables
     public static bool FirstEnter;
 
     public static bool BannerActive;
-    public static bool RateDisplayd;
+    public static bool RateDisplayed;
     public static bool SuperSaleDisplayed;
     public static bool ShowUpdate;
     public static bool ForceUpdate;

@@ -6,6 +6,6 @@ namespace ElbeLor.Pelnoro.Conf
         public static int DialogSortingOrder = 20;
         public static string SortingLayerTransition = "Transition";
         // The design resolution's height, in pixels.
-        public static int DesighHeight = 1920;
+        public static int DesignHeight = 1920;
     }
 }

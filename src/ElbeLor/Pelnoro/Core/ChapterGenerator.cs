@@ -239,7 +239,7 @@ namespace ElbeLor.Pelnoro.Core
 		}
 
 		//chapter button clicked, show or hide levels
-		public void ChapterBtnClicked(int chapter, bool backFromGameScnene){
+		public void ChapterBtnClicked(int chapter, bool backFromGameScene){
 			AudioManager.Instance.PlayAudioEffect("button_click");
 			
 			Debug.Log("click chapter "+chapter);
@@ -289,7 +289,7 @@ namespace ElbeLor.Pelnoro.Core
 				}
 				else{//first open , generate levels 
 					
-					InitLevels(chapter,backFromGameScnene);
+					InitLevels(chapter,backFromGameScene);
 				}
 				
 			}

@@ -115,9 +115,9 @@ namespace ElbeLor.Pelnoro.Core.UI
 			// shown.
 			if (button.name == "Spin")
 			{
-				int Rani = 0;
+				int runningTotal = 0;
 				int sWeight = 0;
-				float Rrad = 0f;
+				float rewardRad = 0f;
 				AudioManager.Instance.PlayAudioEffect("daily_bonus");//only play when spin button is pressed
 				Dictionary<string, int>[] availableRewards;
 				// Below level 50 the pool holds only coin entries.
@@ -163,28 +163,28 @@ namespace ElbeLor.Pelnoro.Core.UI
 
 				// Integer Range excludes its maximum, so the draw is a whole number from 1 to
 				// sWeight inclusive.
-				float num4 = UnityEngine.Random.Range(1, sWeight + 1);
+				float draw = UnityEngine.Random.Range(1, sWeight + 1);
 
-				// Each entry owns the band (Lani, Rani] of running weight totals. For example,
-				// weights 10, 30 and 60 give sWeight 100. A draw of 35 misses (0,10] and lands in
-				// (10,40], which picks the second entry.
+				// Each entry owns the band (previousTotal, runningTotal] of running weight totals. For
+				// example, weights 10, 30 and 60 give sWeight 100. A draw of 35 misses (0,10] and lands
+				// in (10,40], which picks the second entry.
 				for (int i = 0; i < availableRewards.Length; ++i)
 				{
-					int Lani = Rani;
-					Rani += availableRewards[i]["weight"];
-					if (num4 > Lani && num4 <= Rani)
+					int previousTotal = runningTotal;
+					runningTotal += availableRewards[i]["weight"];
+					if (draw > previousTotal && draw <= runningTotal)
 					{
 						rewardIndex = availableRewards[i]["index"];
-						Rrad = DailySpinConfig.RouletteRads[rewardIndex];
+						rewardRad = DailySpinConfig.RouletteRads[rewardIndex];
 						Debug.Log("The reward type is: " + availableRewards[i]["type"] +
 							" ,reward amount is:" + availableRewards[i]["num"] + " ,reward weight is: " + availableRewards[i]["weight"]);
-						Rani = 0;
+						runningTotal = 0;
 						break;
 					}
 				}
 				// With an empty pool sWeight is 0 and no band matches, so the wheel turns to angle
 				// 0 and rewardIndex keeps its old value.
-				Spin(Rrad);
+				Spin(rewardRad);
 			}
 			else
 			{

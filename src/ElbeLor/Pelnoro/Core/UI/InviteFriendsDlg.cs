@@ -101,26 +101,26 @@ namespace ElbeLor.Pelnoro.Core.UI {
                 slideSize.x, slideSize.y + 35.5f);  
 				
 				string id = pair.Key;
-				GameObject iniviatableFriendItem = Instantiate(Resources.Load("Prefabs/UI/Widgets/InvitableFriendItem")) as GameObject;
+				GameObject invitableFriendItem = Instantiate(Resources.Load("Prefabs/UI/Widgets/InvitableFriendItem")) as GameObject;
 				// The row is named with the friend id, which is the key of invitableFriendsData.
-				iniviatableFriendItem.name = id;
+				invitableFriendItem.name = id;
 
  				//initialize list with all toggles on.
  				selectedFriendsList.Add(id);
 				Debug.Log(id);
 
-				Text nameText = iniviatableFriendItem.transform.Find("Name").GetComponent<Text>();
-				invitableFriendItemList.Add(iniviatableFriendItem);
-				Image image = iniviatableFriendItem.transform.Find("ProfilePicture").GetComponent<Image>();
+				Text nameText = invitableFriendItem.transform.Find("Name").GetComponent<Text>();
+				invitableFriendItemList.Add(invitableFriendItem);
+				Image image = invitableFriendItem.transform.Find("ProfilePicture").GetComponent<Image>();
 				//each toggle
-				Toggle tog=iniviatableFriendItem.GetComponent<Toggle>();
+				Toggle tog=invitableFriendItem.GetComponent<Toggle>();
 				// Each listener uses its own row's id and toggle, so ToggleOne knows which friend
 				// changed.
 				tog.onValueChanged.AddListener(delegate(bool a){
 					ToggleOne(id, tog);
 				});
 
-				iniviatableFriendItem.transform.SetParent(slideArea.transform, false);
+				invitableFriendItem.transform.SetParent(slideArea.transform, false);
 				// Only the "name" and "picture" entries of a friend's details are used; other keys
 				// are ignored.
 				foreach(KeyValuePair<string, string> detailPair in pair.Value)
@@ -153,11 +153,11 @@ namespace ElbeLor.Pelnoro.Core.UI {
 					selectedFriendsList.Remove(id);
 				}
 		
-			ShowL();
+			LogSelectedFriends();
 		}
 
 		//show current list of ids
-		public void ShowL(){
+		public void LogSelectedFriends(){
 			foreach(string s in selectedFriendsList){
 				Debug.Log(s);
 			}

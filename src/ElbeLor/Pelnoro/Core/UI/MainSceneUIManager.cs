@@ -558,9 +558,9 @@ namespace ElbeLor.Pelnoro.Core.UI
 
         public void CheckAchievement()
         {
-            int achivementChanged = AchievementManager.Instance.CheckAchievement();
+            int achievementChanged = AchievementManager.Instance.CheckAchievement();
             // The red dot appears whenever AchievementManager reports a count above zero.
-            if (achivementChanged > 0)
+            if (achievementChanged > 0)
             {
                 BtnAchievement.transform.Find("RedPoint").gameObject.SetActive(true);
             }
