@@ -221,7 +221,7 @@ namespace UnityEngine
             return true;
         }
 
-        // Step 5 of the frame: coroutines waiting on a frame, on time, on an operation or a stopped child,
+        // After Update: coroutines waiting on a frame, on time, on an operation or a stopped child,
         // then the Invokes that came due.
         internal static void ResumeFrame()
         {
@@ -301,7 +301,7 @@ namespace UnityEngine
 
         internal static void StopCoroutine(MonoBehaviour owner, Coroutine routine)
         {
-            if ((object)routine != null && ReferenceEquals(routine.owner, owner))
+            if (routine != null && ReferenceEquals(routine.owner, owner))
             {
                 routine.done = true;
             }

@@ -172,7 +172,7 @@ namespace ElbeLor.Pelnoro.Core
             int length = levelData.Answers.Length;
             for (int i = 0; i < length; i++)
             {
-                Word word = (Word)GameObject.Instantiate(WordPrefab);
+                Word word = GameObject.Instantiate(WordPrefab);
                 word.name = levelData.Answers[i];
                 word.InitWord(word.name.Length);
                 words[i] = word;
@@ -184,10 +184,10 @@ namespace ElbeLor.Pelnoro.Core
                 word.Rect.sizeDelta = curSize;
                 for (int j = 0; j < count; j++)
                 {
-                    Cell cell = (Cell)GameObject.Instantiate(CellPrefab);
+                    Cell cell = GameObject.Instantiate(CellPrefab);
                     cell.transform.SetParent(word.transform, false);
                     word.Cells[j] = cell;
-                    WordLetter letter = (WordLetter)GameObject.Instantiate(LetterPrefab);
+                    WordLetter letter = GameObject.Instantiate(LetterPrefab);
                     letter.name = word.name[j].ToString();
                     word.Letters[j] = letter;
 
@@ -510,7 +510,7 @@ namespace ElbeLor.Pelnoro.Core
             {
                 if (!word.Hinted[i])
                 {
-                    WordLetter letter = (WordLetter)Instantiate(LetterPrefab);
+                    WordLetter letter = Instantiate(LetterPrefab);
                     letter.transform.SetParent(word.Cells[i].transform);
                     Sprite sprite = Resources.Load<Sprite>("Textures/GameScene/CoinWordStar");
                     letter.Img.sprite = sprite;
@@ -1176,7 +1176,7 @@ namespace ElbeLor.Pelnoro.Core
         // 字母跃动和界面上字母的发光效果
         private void ShowWordFoundEffect(GameObject letter)
         {
-            GameObject effect = Instantiate(wordStarEffect, canvas.transform) as GameObject;
+            GameObject effect = Instantiate(wordStarEffect, canvas.transform);
             // 注意坐标
             effect.transform.position = letter.transform.position;
             effect.transform.localScale = letter.transform.parent.parent.parent.localScale;
@@ -1328,7 +1328,7 @@ namespace ElbeLor.Pelnoro.Core
         {
             UserData.Instance.GetService().ButterflyNum++;
             EventManager.Instance.TriggerEvent(Constants.ButterflyFlyComplete);
-            GameObject starEffect = Instantiate(wordStarEffect, TopCanvasManager.Instance.transform) as GameObject;
+            GameObject starEffect = Instantiate(wordStarEffect, TopCanvasManager.Instance.transform);
             starEffect.transform.position = new Vector3(flyingButterfly.transform.position.x + 0.1f, flyingButterfly.transform.position.y);
             starEffect.transform.localScale = new Vector3(1f, 1f, 1f);
             Destroy(starEffect, 4);

@@ -73,7 +73,7 @@ namespace ElbeLor.Pelnoro.Core.UI {
 
 				progress = GetProgress (achievements [i].Value ["TYPE"]);
 
-				percent = Mathf.Clamp ((float)progress / (float)goal, 0.0f, 1.0f);
+				percent = Mathf.Clamp ((float)progress / goal, 0.0f, 1.0f);
 				achievements[i].Value.Add ("PROGRESS", progress.ToString());
 				Debug.Log ("Percent is: " + percent.ToString ());
 				achievements[i].Value.Add ("PERCENT", percent.ToString());

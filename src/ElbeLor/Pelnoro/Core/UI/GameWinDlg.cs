@@ -256,7 +256,7 @@ public class GameWinDlg : Dialog
 			if( UserData.Instance.GetService().Level == 1){
 				slider.fillAmount = 0;
 			} else {
-				slider.fillAmount = p - 1.0f / (float)GameConfig.GetLevelsNum(UserData.Instance.GetService().Chapter - 1);
+				slider.fillAmount = p - 1.0f / GameConfig.GetLevelsNum(UserData.Instance.GetService().Chapter - 1);
 			}
 
     	}

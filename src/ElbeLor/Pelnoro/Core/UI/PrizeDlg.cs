@@ -110,7 +110,7 @@ namespace ElbeLor.Pelnoro.Core.UI
 
             if (ifShare)
             {
-                coinNum = (int)((float)ExtraWordConfig.GetReward(UserData.Instance.GetService().ExtraWordLevel) * 1.5f);
+                coinNum = (int)(ExtraWordConfig.GetReward(UserData.Instance.GetService().ExtraWordLevel) * 1.5f);
                 TopCanvasManager.Instance.ShowRewardCoin(shareCoin.transform.position, Functions.Instance.GetCurrentCoinImage().transform.position, 0, coinNum, 3);                
                 
             }
@@ -193,7 +193,7 @@ namespace ElbeLor.Pelnoro.Core.UI
             rewardCoinNum.text = "+" + (ExtraWordConfig.GetReward(UserData.Instance.GetService().ExtraWordLevel)).ToString();
             this.slider.SetNativeSize();
 
-            float progress = (float)UserData.Instance.GetService().LevelExtraWordFound / (float)ExtraWordConfig.GetRequiredWord(UserData.Instance.GetService().ExtraWordLevel);
+            float progress = (float)UserData.Instance.GetService().LevelExtraWordFound / ExtraWordConfig.GetRequiredWord(UserData.Instance.GetService().ExtraWordLevel);
             slider.fillAmount = progress;
             Debug.Log(" progress " + progress);
 
@@ -202,7 +202,7 @@ namespace ElbeLor.Pelnoro.Core.UI
             if (FacebookUtilities.Instance != null && FacebookUtilities.Instance.CheckFacebookLogin() && rewardAvailable)
             {
                 shareBtn.gameObject.SetActive(true);
-                bonusCoin.text = "+" + (int)((float)ExtraWordConfig.GetReward(UserData.Instance.GetService().ExtraWordLevel) * 1.5f);
+                bonusCoin.text = "+" + (int)(ExtraWordConfig.GetReward(UserData.Instance.GetService().ExtraWordLevel) * 1.5f);
             }
             else
             {

@@ -89,7 +89,7 @@ namespace ElbeLor.Pelnoro.Core.UI
                 if (ticks > 0)
                 {
                     DateTime remainTime = new DateTime(ticks);
-                    remainTm.text = string.Format("{0:D2}", (int)remainTime.Hour) + ":" + string.Format("{0:D2}", (int)remainTime.Minute) + ":" + string.Format("{0:D2}", (int)remainTime.Second);
+                    remainTm.text = string.Format("{0:D2}", remainTime.Hour) + ":" + string.Format("{0:D2}", remainTime.Minute) + ":" + string.Format("{0:D2}", remainTime.Second);
                 }
             }
             else
