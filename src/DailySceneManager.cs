@@ -20,7 +20,7 @@ public class DailySceneManager : MonoBehaviour
         AdjustScreen();
 
         if (!UserData.Instance.GetService().IfDailyUITutorialCompleted) {
-            GameObject tutorialPrefab = Instantiate(Resources.Load("Prefabs/UI/Tutorials/TutorialDailyUI")) as GameObject;
+            Instantiate(Resources.Load("Prefabs/UI/Tutorials/TutorialDailyUI"));
         }
     }
 

@@ -25,13 +25,7 @@ public class GameSceneManager : MonoBehaviour {
 
     public void AdjustScreen()
     {
-        float hegith = Screen.height;
-        float width = Screen.width;
-
-        float cameraSize = Camera.main.orthographicSize;
-        float val = 3.6f * ((Screen.height * 1f) / Screen.width);
-
-        Camera.main.orthographicSize = val;
+        Camera.main.orthographicSize = 3.6f * ((Screen.height * 1f) / Screen.width);
     }
 
     void OnApplicationPause(bool isPause)

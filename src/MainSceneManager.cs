@@ -137,11 +137,7 @@ public class MainSceneManager : MonoBehaviour
 
     public void AdjustScreen()
     {
-        float height = Screen.height;
-        float width = Screen.width;
-        float orthographicSize = Camera.main.orthographicSize;
-        float oo = 3.6f * (Screen.height / (float)Screen.width);
-        Camera.main.orthographicSize = oo;
+        Camera.main.orthographicSize = 3.6f * (Screen.height / (float)Screen.width);
     }
 
     void OnApplicationPause(bool isPause)

@@ -51,9 +51,9 @@ public class SuperSaleManager
         // though SaleStartTimeStamp is 0.
         if (UserData.Instance.GetService().SaleCDStartTimeStamp != 0)
         {
-            // Dividing by 10,000,000 ticks per second turns the difference into whole seconds. For
+            // Dividing by Constants.TicksToSeconds turns the difference into whole seconds. For
             // example, 36,000,000,000 ticks gives 3600.
-            int time = (int)((DateTime.Now.Ticks - UserData.Instance.GetService().SaleCDStartTimeStamp) / 10000000);
+            int time = (int)((DateTime.Now.Ticks - UserData.Instance.GetService().SaleCDStartTimeStamp) / Constants.TicksToSeconds);
 
             if (time < SuperSaleConfig.SuperSaleCDTime)
             {
@@ -76,7 +76,7 @@ public class SuperSaleManager
         }
         else
         {
-            int time = (int)((DateTime.Now.Ticks - UserData.Instance.GetService().SaleStartTimeStamp) / 10000000);
+            int time = (int)((DateTime.Now.Ticks - UserData.Instance.GetService().SaleStartTimeStamp) / Constants.TicksToSeconds);
             // When the sale has run SuperSaleTime seconds, it is cleared and the cooldown starts
             // now; ShopDlg.Instance is then asked to recheck its sale.
             if (time >= SuperSaleConfig.SuperSaleTime)

@@ -250,7 +250,6 @@ namespace ElbeLor.Pelnoro.Core
                     
                     words[i].transform.SetParent(OneRowLayout.transform, false);
                 }
-                Vector2 oriSpacing = OneRowLayoutOriSize;
                 float OneRowLayoutX = words[words.Length - 1].GetComponent<RectTransform>().sizeDelta.x;
                 
                 if (words[length - 1].name.Length > 4)
@@ -289,7 +288,6 @@ namespace ElbeLor.Pelnoro.Core
                 float layoutGroupY = words[0].GetComponent<RectTransform>().sizeDelta.y * 3 + spacing * 2;
                 Vector2 oriSpacingLeft = words[2].GetComponent<RectTransform>().sizeDelta;
                 Vector2 oriSpacingRight = words[length - 1].GetComponent<RectTransform>().sizeDelta;
-                Vector2 newSpacing = DualRowSingleSize;
                 LeftLayout.GetComponent<RectTransform>().sizeDelta = new Vector2(oriSpacingLeft.x, layoutGroupY);
                 RightLayout.GetComponent<RectTransform>().sizeDelta = new Vector2(oriSpacingRight.x, layoutGroupY);
 
@@ -319,7 +317,6 @@ namespace ElbeLor.Pelnoro.Core
                 float layoutGroupY = words[0].GetComponent<RectTransform>().sizeDelta.y * 4 + spacing * 3;
                 Vector2 oriSpacingLeft = words[3].GetComponent<RectTransform>().sizeDelta;
                 Vector2 oriSpacingRight = words[length - 1].GetComponent<RectTransform>().sizeDelta;
-                Vector2 newSpacing = DualRowSingleSize;
                 LeftLayout.GetComponent<RectTransform>().sizeDelta = new Vector2(oriSpacingLeft.x, layoutGroupY);
                 RightLayout.GetComponent<RectTransform>().sizeDelta = new Vector2(oriSpacingRight.x, layoutGroupY);
 

@@ -211,8 +211,7 @@ namespace ElbeLor.GameEngine.Libs.DataStore
             using (var ms = new MemoryStream(bytes))
             {
                 var formatter = new BinaryFormatter();
-                var desObject = formatter.Deserialize(ms);
-                data = desObject;
+                data = formatter.Deserialize(ms);
             }
 
             return data;
