@@ -88,8 +88,7 @@ public class ChapterSceneUIManager:MonoBehaviour{
 		GameObject transition = GameObject.FindGameObjectWithTag("Transition");
 		transition.GetComponent<Transition>().PlayFadeOutAnim();
 		Timer.Schedule(this,0.6f,()=>{
-			string fromScene = GlobalVariables.fromScene;
-			SceneManager.LoadScene(fromScene);
+			SceneManager.LoadScene(GlobalVariables.fromScene);
 		});
 
 	}

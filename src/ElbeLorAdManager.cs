@@ -129,7 +129,7 @@ public class ElbeLorAdManager : MonoBehaviour
 
 		while (tempDict.Count > 0) {
 			string adProvider = MathTool.GetRandomKeyFromWeightDict (tempDict);
-			Debug.Log ("adProvider " + adProvider.ToString ());
+			Debug.Log ("adProvider " + adProvider);
 
 			if (adProvider == "None") {
 				 Debug.Log ("Error get interstitial provider failed, use default");

@@ -405,7 +405,7 @@ public class GameLogic : MonoBehaviour
     {
         if ((UserData.Instance.GetService().Level >= GameConfig.StartLevels[GameConfig.RewardVideoStartLevel]) && (UserData.Instance.GetService().Level != GameConfig.StartLevels[GameConfig.SuperSaleStartLevel]) && (UserData.Instance.GetService().RewardVideoTutorialFinished == false) && (ElbeLorAdManager.Instance.IsRewardVideoLoaded()))
         {
-            GameObject tute = Instantiate(Resources.Load<GameObject>("Prefabs/UI/Tutorials/TutorialRewardVideo"));
+            Instantiate(Resources.Load<GameObject>("Prefabs/UI/Tutorials/TutorialRewardVideo"));
             UserData.Instance.GetService().RewardVideoTutorialFinished = true;
         }
     }
@@ -442,7 +442,6 @@ public class GameLogic : MonoBehaviour
 
     public void LoadDailyChallenge()
     {
-        DateTime localDate = DateTime.Today;
         string todayFileName = Functions.Instance.GetChallengeLevelFileName();
 
         Instance.tapToContinyeEnabled = false;

@@ -46,7 +46,7 @@ public class ShopDlg : Dialog
         coinNumIndex = 0;
         foreach (Text coinPriceText in coinPriceTexts)
         {
-            coinPriceText.text = ShopConfig.CoinPrice[coinNumIndex].ToString();
+            coinPriceText.text = ShopConfig.CoinPrice[coinNumIndex];
             coinNumIndex++;
         }
     }

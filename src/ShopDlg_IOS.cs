@@ -35,7 +35,7 @@ public class ShopDlg_IOS : Dialog
         coinNumIndex = 0;
         foreach (Text coinPriceText in coinPriceTexts)
         {
-            coinPriceText.text = ShopConfig.CoinPrice[coinNumIndex].ToString();
+            coinPriceText.text = ShopConfig.CoinPrice[coinNumIndex];
             coinNumIndex++;
         }
     }

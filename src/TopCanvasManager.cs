@@ -55,12 +55,7 @@ public class TopCanvasManager : MonoBehaviour
 
     public void AdjustScreen()
     {
-        float curHeight = Screen.height;
-        float curWidth = Screen.width;
-        float curSize = Camera.main.orthographicSize;
-
-        float targetOrthographicSize = 3.6f * (Screen.height * 1.0f / Screen.width);
-        Camera.main.orthographicSize = targetOrthographicSize;
+        Camera.main.orthographicSize = 3.6f * (Screen.height * 1.0f / Screen.width);
     }
 
     public void ShowRewardCoin(Vector3 startPos, Vector3 targetPos, float delay, int rewardNum = 0, int coinNum = 3)

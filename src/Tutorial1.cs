@@ -49,11 +49,8 @@ public class Tutorial1 : MonoBehaviour
     }
     void Start()
     {
-        GameObject wordRegion = WordRegion.Instance.gameObject;
-
         pan = GameLogic.instance.transform.Find("Pan").Find("CenterPoint").gameObject;
 
-        Vector3 mask1OriPos = wordRegion.transform.localPosition;
         WordRegion.Instance.GetRegion("UP", mask1);
         WordRegion.Instance.GetRegion("CUP", mask2);
 

@@ -124,7 +124,7 @@ namespace ElbeLor.Pelnoro.Core.UI
                 GlobalVariables.DialogOpenList.Enqueue("DailySpinDlg");
             }
 
-            bool showSuperSale=ShowSuperSale();
+            ShowSuperSale();
 
             foreach (string dialog in GlobalVariables.DialogOpenList)
             {
