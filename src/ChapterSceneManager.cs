@@ -34,10 +34,10 @@ public class ChapterSceneManager:MonoBehaviour{
 
 		float orthographicSize= Camera.main.orthographicSize;
 		Debug.Log("orthographicSize"+orthographicSize);
-		float cameraWidth = 3.6f*(Screen.height*1.0f/Screen.width);
-		Debug.Log("cameraWidth"+cameraWidth);
+		float targetOrthographicSize = 3.6f*(Screen.height*1.0f/Screen.width);
+		Debug.Log("cameraWidth"+targetOrthographicSize);
 
-		Camera.main.orthographicSize =cameraWidth;
+		Camera.main.orthographicSize =targetOrthographicSize;
 
 
 

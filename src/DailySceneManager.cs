@@ -37,15 +37,15 @@ public class DailySceneManager : MonoBehaviour
 		Debug.Log("screenHeight = " + screenHeight);
 		Debug.Log("screenWidth = " + screenWidth);
 
-		float defaultCamWidth = Camera.main.orthographicSize;
-		Debug.Log("orthographicSize" + defaultCamWidth);
+		float orthographicSize = Camera.main.orthographicSize;
+		Debug.Log("orthographicSize" + orthographicSize);
 
 		// The orthographic size is 3.6 times the height-to-width ratio, so a 1920x1080 portrait
 		// screen gives 6.4.
-		float camWidth = 3.6f * (Screen.height * 1.0f / Screen.width);
-		Debug.Log("cameraWidth" + camWidth);
+		float targetOrthographicSize = 3.6f * (Screen.height * 1.0f / Screen.width);
+		Debug.Log("cameraWidth" + targetOrthographicSize);
 
-		Camera.main.orthographicSize = camWidth;
+		Camera.main.orthographicSize = targetOrthographicSize;
 	}
 
 	void OnApplicationPause(bool isPause) {

@@ -101,19 +101,19 @@ public class ElbeLorAdManager : MonoBehaviour
 			string adProvider = MathTool.GetRandomKeyFromWeightDict (tempDict);
 			if (adProvider == "None") {
 				 Debug.Log ("Error get banner provider failed, use default");
-				BaseAdManager sbdp = bannerProvider [AdProvider.Admob];
-				if (sbdp.IsBannerLoaded ()) {
+				BaseAdManager defaultProvider = bannerProvider [AdProvider.Admob];
+				if (defaultProvider.IsBannerLoaded ()) {
 					Debug.Log ("default banner provider loaded");
-					return sbdp;
+					return defaultProvider;
 				} else {
 					Debug.Log ("default banner provider not loaded return null");
 					return null;
 				}
 			} else {
-				BaseAdManager bdp = bannerProvider [(AdProvider)System.Enum.Parse (typeof(AdProvider), adProvider)];
-				if (bdp.IsBannerLoaded ()) {
+				BaseAdManager provider = bannerProvider [(AdProvider)System.Enum.Parse (typeof(AdProvider), adProvider)];
+				if (provider.IsBannerLoaded ()) {
 					 Debug.Log ("get banner provider " + adProvider);
-					return bdp;
+					return provider;
 				} else {
 					tempDict.Remove (adProvider);
 				}
@@ -133,19 +133,19 @@ public class ElbeLorAdManager : MonoBehaviour
 
 			if (adProvider == "None") {
 				 Debug.Log ("Error get interstitial provider failed, use default");
-				BaseAdManager sbdp = interstitialProvider [AdProvider.Admob];
-				if (sbdp.IsInterstitialLoaded ()) {
+				BaseAdManager defaultProvider = interstitialProvider [AdProvider.Admob];
+				if (defaultProvider.IsInterstitialLoaded ()) {
 					Debug.Log ("default interstitial provider loaded");
-					return sbdp;
+					return defaultProvider;
 				} else {
 					Debug.Log ("default interstitial provider not loaded return null");
 					return null;
 				}
 			} else {
-				BaseAdManager bdp = interstitialProvider [(AdProvider)System.Enum.Parse (typeof(AdProvider), adProvider)];
-				if (bdp.IsInterstitialLoaded ()) {
+				BaseAdManager provider = interstitialProvider [(AdProvider)System.Enum.Parse (typeof(AdProvider), adProvider)];
+				if (provider.IsInterstitialLoaded ()) {
 					 Debug.Log ("get interstitial provider " + adProvider);
-					return bdp;
+					return provider;
 				} else {
 					tempDict.Remove (adProvider);
 				}
@@ -164,19 +164,19 @@ public class ElbeLorAdManager : MonoBehaviour
 
 			if (adProvider == "None") {
 				 Debug.Log ("Error get reward video provider failed, use default");
-				BaseAdManager sbdp = rewardVideoProvider [AdProvider.Admob];
-				if (sbdp.IsRewardVideoLoaded ()) {
+				BaseAdManager defaultProvider = rewardVideoProvider [AdProvider.Admob];
+				if (defaultProvider.IsRewardVideoLoaded ()) {
 					Debug.Log ("default reward video provider loaded");
-					return sbdp;
+					return defaultProvider;
 				} else {
 					Debug.Log ("default reward video provider not loaded return null");
 					return null;
 				}
 			} else {
-				BaseAdManager bdp = rewardVideoProvider [(AdProvider)System.Enum.Parse (typeof(AdProvider), adProvider)];
-				if (bdp.IsRewardVideoLoaded ()) {
+				BaseAdManager provider = rewardVideoProvider [(AdProvider)System.Enum.Parse (typeof(AdProvider), adProvider)];
+				if (provider.IsRewardVideoLoaded ()) {
 					 Debug.Log ("get reward video provider " + adProvider);
-					return bdp;
+					return provider;
 				} else {
 					tempDict.Remove (adProvider);
 				}

@@ -161,7 +161,7 @@ public class GameLogic : MonoBehaviour
 
         Debug.Log("chapter " + UserData.Instance.GetService().Chapter);
 
-        int firstLevelOfChapter = LevelManager.Instance.GetChapterLevel(UserData.Instance.GetService().Chapter);
+        int levelInChapter = LevelManager.Instance.GetChapterLevel(UserData.Instance.GetService().Chapter);
         int numLevelsOfChapter = GameConfig.GetLevelsNum(UserData.Instance.GetService().Chapter - 1);
 
         if (UserData.Instance.GetService().CurrentLevel > UserData.Instance.GetService().Level)
@@ -193,7 +193,7 @@ public class GameLogic : MonoBehaviour
             }
         }
 
-        if ((firstLevelOfChapter == numLevelsOfChapter) && firstTimePass)
+        if ((levelInChapter == numLevelsOfChapter) && firstTimePass)
         {
             GlobalVariables.Wintype = "Chapter";
         }
@@ -208,16 +208,16 @@ public class GameLogic : MonoBehaviour
     public void DisplayFireworks()
     {
         AudioManager.Instance.PlayAudioEffect("firework_explode_effect");
-        var cell1 = GameObject.Instantiate(fireworks);
-        cell1.transform.SetParent(WordRegion.Instance.canvas.transform, false);
+        var firework = GameObject.Instantiate(fireworks);
+        firework.transform.SetParent(WordRegion.Instance.canvas.transform, false);
         float confPosX;
         float confPosY;
         float confPosZ;
         confPosX = GameSceneUIManager.Instance.chapterThemeText.transform.position.x + UnityEngine.Random.Range(-3f, 3f);
         confPosY = GameSceneUIManager.Instance.chapterThemeText.transform.position.y + UnityEngine.Random.Range(0.6f, -1.6f);
         confPosZ = GameSceneUIManager.Instance.chapterThemeText.transform.position.z;
-        cell1.transform.position = new Vector3(confPosX, confPosY, confPosZ);
-        fireworksList.Add(cell1);
+        firework.transform.position = new Vector3(confPosX, confPosY, confPosZ);
+        fireworksList.Add(firework);
     }
 
     public void NextLevel()

@@ -72,12 +72,12 @@ public class InitGame : MonoBehaviour
         var rawData = www.downloadHandler.text;
         www.Dispose();
         if (rawData != null && rawData != string.Empty && rawData != "null") {
-            string[] v = rawData.Split('#');
+            string[] parts = rawData.Split('#');
             int versionValue;
             int force;
             // An error page or a malformed reply is not a version: nothing is shown then.
-            if (v.Length > 2 && int.TryParse(v[0], out versionValue) && int.TryParse(v[1], out force)) {
-                GlobalVariables.updateText = v[2];
+            if (parts.Length > 2 && int.TryParse(parts[0], out versionValue) && int.TryParse(parts[1], out force)) {
+                GlobalVariables.updateText = parts[2];
                 Debug.Log("New Version " + versionValue);
                 Debug.Log("Current Version " + GeneralConfig.Version);
                 Debug.Log("Already show update version " + UserData.Instance.GetService().FoundNewVersion);
@@ -156,8 +156,8 @@ public class InitGame : MonoBehaviour
 
         if (UserData.Instance.GetService().TutorialProgress < 7) // not done yet
         {
-            GameObject instance = Instantiate(Resources.Load("Prefabs/UI/TutorialManager")) as GameObject;
-            instance.transform.SetParent(myGameTransform.Find("UI"));
+            GameObject tutorialManager = Instantiate(Resources.Load("Prefabs/UI/TutorialManager")) as GameObject;
+            tutorialManager.transform.SetParent(myGameTransform.Find("UI"));
         }
         GlobalVariables.SuperSaleDisplayed = false;
         Debug.Log("notification enabled " + UserData.Instance.GetService().NotificationEnabled.ToString());

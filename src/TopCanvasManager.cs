@@ -68,9 +68,9 @@ public class TopCanvasManager : MonoBehaviour
                 GameObject coin = Instantiate(rewardCoin);
                 coin.transform.SetParent(this.gameObject.transform, true);
                 coin.transform.position = new Vector3(startPos.x, startPos.y, -0.05f*(coinNum-(i+1)));
-                float tempR = Random.Range(-0.6f, 0.6f);
-                float tempY = Random.Range(-0.6f, 0.6f);
-                Vector3 tempPos = new Vector3(startPos.x + tempR, startPos.y + tempY, -0.05f * (coinNum - (i + 1)));
+                float offsetX = Random.Range(-0.6f, 0.6f);
+                float offsetY = Random.Range(-0.6f, 0.6f);
+                Vector3 tempPos = new Vector3(startPos.x + offsetX, startPos.y + offsetY, -0.05f * (coinNum - (i + 1)));
                 Vector3 coinTargetPos = new Vector3(targetPos.x, targetPos.y, -0.05f * (coinNum - (i + 1)));
 
                 int itemReward = 0;

@@ -27,6 +27,6 @@ namespace ElbeLor.Pelnoro.Conf
             new Vector3(0, 180, 0), new Vector3(156, 90, 0), new Vector3(156, -90, 0),
             new Vector3(0, -180, 0), new Vector3(-156, -90, 0), new Vector3(-156, 90, 0),
         };
-        public static float[] RouletteRads = { 0, 60, 120, 180, 240, 300 };
+        public static float[] RouletteAngles = { 0, 60, 120, 180, 240, 300 };
     }
 }

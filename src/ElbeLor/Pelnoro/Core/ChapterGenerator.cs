@@ -136,17 +136,17 @@ namespace ElbeLor.Pelnoro.Core
 		}
 
 		public void ScrollToCurrentLevel(){
-			int currActivedChapter = UserData.Instance.GetService().Chapter-1;//set current chapter index, not user index -1
+			int currActiveChapter = UserData.Instance.GetService().Chapter-1;//set current chapter index, not user index -1
 
 			GameObject viewport = GameObject.FindGameObjectWithTag("ChapterViewPort");
 			RectTransform chapterContainer = viewport.GetComponent<RectTransform>();
 
 			chapterContainer.sizeDelta = new Vector2(chapterContainer.sizeDelta.x, GameConfig.TotalChapter*ChapterItemHeight+120+20);
 
-			ChapterBtnClicked(currActivedChapter,true);
-			Debug.Log("Current Chapter is: " + currActivedChapter);
-			int currLevelInChapter = UserData.Instance.GetService().Level - GameConfig.ChapterStartLevels[currActivedChapter];//level index
-			chapterContainer.localPosition = new Vector3(chapterContainer.localPosition.x,ChapterItemHeight*currActivedChapter+(currLevelInChapter+1.5f)*LevelItemHeight-640f,chapterContainer.localPosition.z);
+			ChapterBtnClicked(currActiveChapter,true);
+			Debug.Log("Current Chapter is: " + currActiveChapter);
+			int currLevelInChapter = UserData.Instance.GetService().Level - GameConfig.ChapterStartLevels[currActiveChapter];//level index
+			chapterContainer.localPosition = new Vector3(chapterContainer.localPosition.x,ChapterItemHeight*currActiveChapter+(currLevelInChapter+1.5f)*LevelItemHeight-640f,chapterContainer.localPosition.z);
 
 			Debug.Log(viewport.transform.position);
 			Debug.Log(viewport.transform.localPosition);
@@ -368,9 +368,9 @@ namespace ElbeLor.Pelnoro.Core
 			iTween.ValueTo(go,data);
 		}
 		
-		void MoveLevels(GameObject go,int levelNum,bool upOrDown){
+		void MoveLevels(GameObject go,int levelNum,bool isShrink){
 			float newY;
-			if(upOrDown){
+			if(isShrink){
 				newY = LevelItemHeight*levelNum-ChapterItemHeight+LevelItemSpacing*(levelNum+1);
 			}else{
 				newY = -ChapterItemHeight;

@@ -395,16 +395,16 @@ namespace ElbeLor.Pelnoro.Core
         public void FadeIn(GameObject go, float velocity, float delay, bool ifDestroy = false, string type = "Image")
         {
             Debug.Log(go.name);
-            Color c1 = new Color(1, 1, 1, 0);
-            Color c2 = new Color(1, 1, 1, 1);
-            FadeTo(go, c1, c2, velocity, delay, ifDestroy, type);
+            Color fromColor = new Color(1, 1, 1, 0);
+            Color toColor = new Color(1, 1, 1, 1);
+            FadeTo(go, fromColor, toColor, velocity, delay, ifDestroy, type);
         }
 
         public void FadeOut(GameObject go, float velocity, float delay, bool ifDestroy = false, string type = "Image")
         {
-            Color c1 = new Color(1, 1, 1, 1);
-            Color c2 = new Color(1, 1, 1, 0);
-            FadeTo(go, c1, c2, velocity, delay, ifDestroy, type);
+            Color fromColor = new Color(1, 1, 1, 1);
+            Color toColor = new Color(1, 1, 1, 0);
+            FadeTo(go, fromColor, toColor, velocity, delay, ifDestroy, type);
         }
 
         /// <summary>
@@ -485,11 +485,11 @@ namespace ElbeLor.Pelnoro.Core
         {
             yield return new WaitForSeconds(delay);
             Image img = go.GetComponent<Image>();
-            float currFill = img.fillAmount;
+            float fromFill = img.fillAmount;
             float t = 0;
             while (img != null && Mathf.Abs(img.fillAmount - fillNum) >= 0.0001f)
             {
-                img.fillAmount = Mathf.Lerp(currFill, fillNum, t);
+                img.fillAmount = Mathf.Lerp(fromFill, fillNum, t);
                 t += velocity * Time.fixedDeltaTime;
                 yield return new WaitForFixedUpdate();
             }
@@ -534,15 +534,15 @@ public class MathTool
             sum += pair.Value;
         }
 
-        int rand = UnityEngine.Random.Range(1, sum + 1);
+        int draw = UnityEngine.Random.Range(1, sum + 1);
         List<string> keys = new List<string>(dict.Keys);
-        int tmp = 0;
-        foreach (string s in keys)
+        int runningTotal = 0;
+        foreach (string key in keys)
         {
-            tmp += dict[s];
-            if (rand <= tmp)
+            runningTotal += dict[key];
+            if (draw <= runningTotal)
             {
-                return s;
+                return key;
             }
         }
         return "None";

@@ -281,7 +281,7 @@ namespace ElbeLor.Pelnoro.Core
         /// the type binder.
         /// </summary>
         DesEncryption desEncrypt = new DesEncryption();
-        IFormatter form = new BinaryFormatter();
+        IFormatter formatter = new BinaryFormatter();
 
         private static UserData instance = null;
         /// <summary>
@@ -333,10 +333,10 @@ namespace ElbeLor.Pelnoro.Core
             Debug.Log("load data");
 
             DesEncryption desEncrypt = new DesEncryption();
-            IFormatter form = new BinaryFormatter();
+            IFormatter formatter = new BinaryFormatter();
             // The binder rejects every type except the save struct and plain generic collections,
             // so Deserialize throws instead of building an unexpected object.
-            form.Binder = new UserDataBinder();
+            formatter.Binder = new UserDataBinder();
             Debug.Log("dataFilePath  " + dataFilePath);
             if (File.Exists(dataFilePath))
             {
@@ -346,7 +346,7 @@ namespace ElbeLor.Pelnoro.Core
                 byte[] data = File.ReadAllBytes(dataFilePath);
                 byte[] decrypt = desEncrypt.Decrypt(data);
                 MemoryStream stream = new MemoryStream(decrypt);
-                userData = (UserDataStruct)form.Deserialize(stream);
+                userData = (UserDataStruct)formatter.Deserialize(stream);
                 // Collections that come back null are replaced with empty ones, so later code can
                 // add to them directly.
                 if (userData.SentFriends == null)
@@ -431,7 +431,7 @@ namespace ElbeLor.Pelnoro.Core
             MemoryStream stream = new MemoryStream();
             // The class-level formatter has no binder, which only matters when reading. The
             // serialized bytes are encrypted together and fully replace the previous file.
-            form.Serialize(stream, userData);
+            formatter.Serialize(stream, userData);
             byte[] encrypt = desEncrypt.Encrypt(stream.ToArray());
             File.WriteAllBytes(dataFilePath, encrypt);
             Debug.Log("Encrypted: " + encrypt.Length);

@@ -286,10 +286,10 @@ namespace ElbeLor.Pelnoro.Core
                 RightLayout.GetComponent<VerticalLayoutGroup>().spacing = spacing;
 
                 float layoutGroupY = words[0].GetComponent<RectTransform>().sizeDelta.y * 3 + spacing * 2;
-                Vector2 oriSpacingLeft = words[2].GetComponent<RectTransform>().sizeDelta;
-                Vector2 oriSpacingRight = words[length - 1].GetComponent<RectTransform>().sizeDelta;
-                LeftLayout.GetComponent<RectTransform>().sizeDelta = new Vector2(oriSpacingLeft.x, layoutGroupY);
-                RightLayout.GetComponent<RectTransform>().sizeDelta = new Vector2(oriSpacingRight.x, layoutGroupY);
+                Vector2 leftWordSize = words[2].GetComponent<RectTransform>().sizeDelta;
+                Vector2 rightWordSize = words[length - 1].GetComponent<RectTransform>().sizeDelta;
+                LeftLayout.GetComponent<RectTransform>().sizeDelta = new Vector2(leftWordSize.x, layoutGroupY);
+                RightLayout.GetComponent<RectTransform>().sizeDelta = new Vector2(rightWordSize.x, layoutGroupY);
 
                 LeftLayout.transform.localScale *= ScaleFactor;
                 RightLayout.transform.localScale *= ScaleFactor;
@@ -315,10 +315,10 @@ namespace ElbeLor.Pelnoro.Core
                 RightLayout.GetComponent<VerticalLayoutGroup>().spacing = spacing;
 
                 float layoutGroupY = words[0].GetComponent<RectTransform>().sizeDelta.y * 4 + spacing * 3;
-                Vector2 oriSpacingLeft = words[3].GetComponent<RectTransform>().sizeDelta;
-                Vector2 oriSpacingRight = words[length - 1].GetComponent<RectTransform>().sizeDelta;
-                LeftLayout.GetComponent<RectTransform>().sizeDelta = new Vector2(oriSpacingLeft.x, layoutGroupY);
-                RightLayout.GetComponent<RectTransform>().sizeDelta = new Vector2(oriSpacingRight.x, layoutGroupY);
+                Vector2 leftWordSize = words[3].GetComponent<RectTransform>().sizeDelta;
+                Vector2 rightWordSize = words[length - 1].GetComponent<RectTransform>().sizeDelta;
+                LeftLayout.GetComponent<RectTransform>().sizeDelta = new Vector2(leftWordSize.x, layoutGroupY);
+                RightLayout.GetComponent<RectTransform>().sizeDelta = new Vector2(rightWordSize.x, layoutGroupY);
 
                 LeftLayout.transform.localScale *= ScaleFactor;
                 RightLayout.transform.localScale *= ScaleFactor;

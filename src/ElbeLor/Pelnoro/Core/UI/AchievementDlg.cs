@@ -214,11 +214,11 @@ namespace ElbeLor.Pelnoro.Core.UI {
 		}
 
 		private void MoveItem(GameObject go, string callback) {
-			GameObject progress = go.transform.Find ("Claimed").gameObject;
+			GameObject claimed = go.transform.Find ("Claimed").gameObject;
 			GameObject reward = go.transform.Find ("Reward").gameObject;
-			progress.GetComponent<Image> ().fillAmount = 0.0f;
+			claimed.GetComponent<Image> ().fillAmount = 0.0f;
 			iTween.ScaleTo (reward, Vector3.zero, 0.2f);
-			Functions.Instance.FillTo (progress, 1.0f, 2f, 0f, false);
+			Functions.Instance.FillTo (claimed, 1.0f, 2f, 0f, false);
 			Hashtable args = new Hashtable();
 			args.Add ("x", 10);
 			args.Add ("time", 0.5f);

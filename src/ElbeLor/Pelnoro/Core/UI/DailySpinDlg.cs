@@ -75,7 +75,7 @@ namespace ElbeLor.Pelnoro.Core.UI
 				// Counter-rotates the item by its slot angle. Spin turns the wheel to that same
 				// angle less whole turns, so the winning item ends with a net rotation of a
 				// multiple of 360 degrees.
-				qua.eulerAngles = new Vector3(0, 0, 360f - DailySpinConfig.RouletteRads[index]);
+				qua.eulerAngles = new Vector3(0, 0, 360f - DailySpinConfig.RouletteAngles[index]);
 				reward.transform.localRotation = qua;
 				// Items are named index + 1; _ShowReward and the claim step find the winner by
 				// this name.
@@ -117,7 +117,7 @@ namespace ElbeLor.Pelnoro.Core.UI
 			{
 				int runningTotal = 0;
 				int sWeight = 0;
-				float rewardRad = 0f;
+				float rewardAngle = 0f;
 				AudioManager.Instance.PlayAudioEffect("daily_bonus");//only play when spin button is pressed
 				Dictionary<string, int>[] availableRewards;
 				// Below level 50 the pool holds only coin entries.
@@ -175,7 +175,7 @@ namespace ElbeLor.Pelnoro.Core.UI
 					if (draw > previousTotal && draw <= runningTotal)
 					{
 						rewardIndex = availableRewards[i]["index"];
-						rewardRad = DailySpinConfig.RouletteRads[rewardIndex];
+						rewardAngle = DailySpinConfig.RouletteAngles[rewardIndex];
 						Debug.Log("The reward type is: " + availableRewards[i]["type"] +
 							" ,reward amount is:" + availableRewards[i]["num"] + " ,reward weight is: " + availableRewards[i]["weight"]);
 						runningTotal = 0;
@@ -184,7 +184,7 @@ namespace ElbeLor.Pelnoro.Core.UI
 				}
 				// With an empty pool sWeight is 0 and no band matches, so the wheel turns to angle
 				// 0 and rewardIndex keeps its old value.
-				Spin(rewardRad);
+				Spin(rewardAngle);
 			}
 			else
 			{
@@ -309,15 +309,15 @@ namespace ElbeLor.Pelnoro.Core.UI
 			AudioManager.Instance.PlayAudioEffect("show_reward");
 		}
 
-		private void Spin(float rad)
+		private void Spin(float angle)
 		{
 			Hashtable pars = new Hashtable();
 
 			pars.Add("time", 5.0f);
 			pars.Add("easeType", iTween.EaseType.easeOutQuad);
 			// 1800 degrees is five full turns, so the wheel makes extra turns before settling at
-			// rad. The ease-out slows it to a stop over the 5 seconds.
-			pars.Add("rotation", new Vector3(0f, 0f, rad - 1800f));
+			// angle. The ease-out slows it to a stop over the 5 seconds.
+			pars.Add("rotation", new Vector3(0f, 0f, angle - 1800f));
 			// When the rotation ends, iTween calls FadeOut by name on this object.
 			pars.Add("oncomplete", "FadeOut");
 			pars.Add("oncompleteparams", "end");

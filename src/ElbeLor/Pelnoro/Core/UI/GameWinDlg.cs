@@ -126,12 +126,12 @@ public class GameWinDlg : Dialog
 
 	private void PlayTitleAnime()
 	{
-		float ScreenHeight = 500;
+		float titleStartY = 500;
 		for(int i = 0; i < Title.transform.childCount; i++)
 		{
 			GameObject txtObj = Title.transform.GetChild(i).gameObject;
 			var x = txtObj.transform.localPosition.x;
-			txtObj.transform.localPosition = new Vector3(x, ScreenHeight);
+			txtObj.transform.localPosition = new Vector3(x, titleStartY);
 			txtObj.SetActive(true);
 			txtObj.transform.DOLocalMoveY(0, TitleMoveTime, false).SetDelay(i * TitleMoveDelay).SetEase(Ease.OutBounce);
 		}

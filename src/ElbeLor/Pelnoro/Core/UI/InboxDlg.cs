@@ -115,10 +115,10 @@ namespace ElbeLor.Pelnoro.Core.UI {
 	 public void BtnCollectAllClicked(){
 		// The row count is read before the loop; the rows themselves are destroyed afterwards by
 		// ClearListAfterLogout.
-		int index = messageList.Count;
+		int rowCount = messageList.Count;
 		TopCanvasManager.Instance.ShowRewardCoin(collectAll.gameObject.transform.position, Functions.Instance.GetCurrentCoinImage().transform.position, 0.0f, 0, 3);
 		
-		for (int i = 0; i < index; i++){
+		for (int i = 0; i < rowCount; i++){
 			FacebookUtilities.Instance.DeleteRequest(messageList[i].name);
 			FacebookUtilities.Instance.messages.Remove(messageList[i].name);
 		}

@@ -225,13 +225,13 @@ namespace ElbeLor.Pelnoro.Core.UI
             DateTime startDt = new DateTime(UserData.Instance.GetService().SaleStartTimeStamp);
             // Remaining ticks equal the sale start plus SuperSaleTime seconds, minus now. Once
             // this is zero or negative the label keeps its last value.
-            long countingTm = startDt.AddSeconds(SuperSaleConfig.SuperSaleTime).Ticks - DateTime.Now.Ticks;
-            if (countingTm > 0)
+            long remainingTicks = startDt.AddSeconds(SuperSaleConfig.SuperSaleTime).Ticks - DateTime.Now.Ticks;
+            if (remainingTicks > 0)
             {
                 // The remaining ticks are read as a time of day for formatting. For example, 3725
                 // seconds left gives Hour 1, Minute 2, Second 5, so the label shows 01:02:05.
-                DateTime sinceTm = new DateTime(countingTm);
-                remainTm.text = string.Format("{0:D2}", sinceTm.Hour) + ":" + string.Format("{0:D2}", sinceTm.Minute) + ":" + string.Format("{0:D2}", sinceTm.Second);
+                DateTime remainingTime = new DateTime(remainingTicks);
+                remainTm.text = string.Format("{0:D2}", remainingTime.Hour) + ":" + string.Format("{0:D2}", remainingTime.Minute) + ":" + string.Format("{0:D2}", remainingTime.Second);
             }
             
         }

@@ -39,18 +39,18 @@ namespace ElbeLor.Pelnoro.Core.UI {
             base.Awake();
 			// Subscribing in Awake rather than OnEnable keeps the label current while the panel is
 			// hidden; OnDestroy removes this same delegate.
-			eventListener = new UnityAction(UpdateFacebookBookButton);
+			eventListener = new UnityAction(UpdateFacebookButton);
 			EventManager.Instance.StartListening(Constants.FacebookStatusChanged, eventListener);
             instance = this;
 			// Sets the label right away instead of waiting for the first status event.
-			UpdateFacebookBookButton();
+			UpdateFacebookButton();
 
         }
 		/// <summary>
 		/// Logged in: label "Logout" and no bonus tag. Logged out: label "Data Sync" with the bonus
 		/// tag shown.
 		/// </summary>
-		private void UpdateFacebookBookButton()
+		private void UpdateFacebookButton()
 		{
 				if (FacebookUtilities.Instance.CheckFacebookLogin())
 				{
