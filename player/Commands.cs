@@ -34,10 +34,10 @@ namespace Player
                     break;
                 case "press":
                     // NAME N presses the Nth active match (the first by default).
-                    string[] press = arg.Split(' ');
+                    string[] parts = arg.Split(' ');
                     int nth = 1;
-                    GameObject target = press.Length == 2 && !int.TryParse(press[1], out nth) ? null
-                        : Active().Where(go => PathOf(go.transform).EndsWith("/" + press[0])).Skip(nth - 1).FirstOrDefault();
+                    GameObject target = parts.Length == 2 && !int.TryParse(parts[1], out nth) ? null
+                        : Active().Where(go => PathOf(go.transform).EndsWith("/" + parts[0])).Skip(nth - 1).FirstOrDefault();
                     if (target == null || !Engine.Press(target))
                     {
                         Console.WriteLine("press refused: " + arg);
@@ -73,11 +73,11 @@ namespace Player
         private static void Tap(string arg)
         {
             string[] parts = arg.Split(' ');
-            string[] name = parts[0].Split('.');
+            string[] typeAndMethod = parts[0].Split('.');
             MonoBehaviour target = Active().SelectMany(go => go.GetComponents<MonoBehaviour>())
-                .FirstOrDefault(c => c.GetType().Name == name[0] && c.enabled);
+                .FirstOrDefault(c => c.GetType().Name == typeAndMethod[0] && c.enabled);
             MethodInfo method = target == null ? null : target.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance)
-                .FirstOrDefault(m => m.Name == name[1] && m.GetParameters().Length == parts.Length - 1);
+                .FirstOrDefault(m => m.Name == typeAndMethod[1] && m.GetParameters().Length == parts.Length - 1);
             if (method == null)
             {
                 Console.WriteLine("nothing to tap: " + arg);

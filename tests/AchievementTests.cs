@@ -18,10 +18,10 @@ public class AchievementTests
                 "press 101/Body/Reward", "wait 4", "show");
             Assert.Contains("RedPoint: !", GameProcess.LastShow(output.Substring(0, output.IndexOf("> tap"))));
             string[] listed = GameProcess.LastShow(output.Substring(0, output.IndexOf("> press")));
-            Assert.Equal(8, listed.Count(l => l.StartsWith("Name: ")));
+            Assert.Equal(Constants.TotalAchievementTypes, listed.Count(l => l.StartsWith("Name: ")));
             // Eleven levels passed, of the first level achievement's five.
             Assert.Contains("ProgressText: 11/5", listed);
-            string words = listed.First(l => l.EndsWith("/20"));
+            string wordProgress = listed.First(l => l.EndsWith("/20"));
             string[] claimed = GameProcess.LastShow(output);
             Assert.DoesNotContain("Name: Beginner", claimed);
             Assert.Contains("Name: Explorer", claimed);
@@ -29,7 +29,7 @@ public class AchievementTests
             Assert.Equal(220, game.Save.Coin);
 
             game.Play("wait 5", "press Play", "wait 3", "swipe HOE", "swipe SHE", "wait 2");
-            int found = int.Parse(words.Split(' ', '/')[1]) + 2;
+            int found = int.Parse(wordProgress.Split(' ', '/')[1]) + 2;
             Assert.Contains("ProgressText: " + found + "/20", GameProcess.LastShow(game.Play("wait 5", "tap MainSceneUIManager.BtnAchievementClicked", "wait 1", "show")));
         }
     }
@@ -47,7 +47,7 @@ public class AchievementChainTests
         UserData.Instance.SetUserData(data);
         AchievementManager.Init();
         AchievementManager manager = AchievementManager.Instance;
-        Assert.Equal(8, manager.CurrentAchievementInfos.Values.Select(info => info["TYPE"]).Distinct().Count());
+        Assert.Equal(Constants.TotalAchievementTypes, manager.CurrentAchievementInfos.Values.Select(info => info["TYPE"]).Distinct().Count());
         Assert.Contains("103", manager.CurrentAchievementInfos.Keys);
         Assert.Equal(0, manager.CheckAchievement());
 

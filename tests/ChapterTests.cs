@@ -1,4 +1,4 @@
-// Job tests of the chapter scene: reached from the game's settings (after a chapter is won, see
+// The chapter scene: reached from the game's settings (after a chapter is won, see
 // LevelTests), it lists the chapters' levels, replays an earlier level, refuses locked ones and
 // goes back with the back key; in a level the back key opens the settings.
 using System;

@@ -78,7 +78,7 @@ public class HintPriceTests
         UserDataStruct data = InProcessGame.At(7, 2);
         data.HintDiscountAmount = discount;
         data.HintDiscountInitTime = DateTime.Now.AddSeconds(-secondsAgo).Ticks;
-        data.HintDiscountDuration = 3600;
+        data.HintDiscountDuration = Constants.HintDiscountDuration;
         game.PlayLevel(data);
         Assert.Equal(shown, GameSceneUIManager.Instance.hintPriceText.text);
 

@@ -168,12 +168,12 @@ public class SocialRuleTests : IDisposable
         // Shown again, each list is as high as before.
         DialogManager.Instance.ShowDialog("FriendListDlg");
         DialogManager.Instance.ShowDialog("InviteFriendsDlg");
-        float height = FriendListDlg.Instance.slideArea.GetComponent<RectTransform>().sizeDelta.y;
-        float invitable = InviteFriendsDlg.Instance.slideArea.GetComponent<RectTransform>().sizeDelta.y;
+        float friendsHeight = FriendListDlg.Instance.slideArea.GetComponent<RectTransform>().sizeDelta.y;
+        float invitableHeight = InviteFriendsDlg.Instance.slideArea.GetComponent<RectTransform>().sizeDelta.y;
         DialogManager.Instance.ShowDialog("FriendListDlg");
         DialogManager.Instance.ShowDialog("InviteFriendsDlg");
-        Assert.Equal(height, FriendListDlg.Instance.slideArea.GetComponent<RectTransform>().sizeDelta.y);
-        Assert.Equal(invitable, InviteFriendsDlg.Instance.slideArea.GetComponent<RectTransform>().sizeDelta.y);
+        Assert.Equal(friendsHeight, FriendListDlg.Instance.slideArea.GetComponent<RectTransform>().sizeDelta.y);
+        Assert.Equal(invitableHeight, InviteFriendsDlg.Instance.slideArea.GetComponent<RectTransform>().sizeDelta.y);
     }
 
     [Fact]
